@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ShareFit : MonoBehaviour
+{
+    private bool isPad = false;
+    private void Awake()
+    {
+        ManagerDebug.Log("SHARE : "+(float)Screen.width/(float)Screen.height);
+        if ((float)Screen.width / (float)Screen.height > 0.7f)
+        {
+            isPad = true;
+        }
+        if (isPad)
+        {
+            transform.localScale = Vector3.one * 0.75f;
+        }
+        else
+        {
+            transform.localScale = Vector3.one;
+        }
+    }
+}
