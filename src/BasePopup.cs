@@ -16,7 +16,7 @@ public class BasePopup : MonoBehaviour
     /// This must be called before ShowView or HideView, because both use the CanvasGroup it
     /// creates. Each call adds another CanvasGroup to the object.
     /// </summary>
-    public void BandingAlpha(GameObject alphaObj)
+    public void BandingAlpha(GameObject alphaObj = null)
     {
         group = gameObject.AddComponent<CanvasGroup>();
     }

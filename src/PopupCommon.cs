@@ -32,7 +32,7 @@ public class PopupCommon : BasePopup {
         textBtn2 = transform.Find("BtnCancel/Text").GetComponent<Text>();
     }
 
-    public void ShowView(string content, bool showCancel, Action call, bool replace = false, bool couldClose = true, bool showNotice = false) {
+    public void ShowView(string content, bool showCancel = false, Action call = null, bool replace = false, bool couldClose = true, bool showNotice = false) {
         ManagerDebug.Log(" COMMON  " + content + "      " + gameObject.activeSelf + "    " + replace);
         bg.SetActive(true);
         this.couldClose = couldClose;

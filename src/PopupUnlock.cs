@@ -78,7 +78,7 @@ public class PopupUnlock : MonoBehaviour
         {
             // Diamonds are taken off first, as a negative change, and the role index is recorded
             // after that.
-            UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(-config.unlockNum);
+            UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(-config.unlockNum, 3);
             FileData.SetRoleList(index.ToString());
             // The theme list is rebuilt so the newly unlocked role appears there.
             UIManagerMain.GetSingleton().popupTheme.InitView();

@@ -68,7 +68,7 @@ public class SDKCallback : MonoBehaviour
     {
         ShopCtrl.RewardAfterBuyDiamond(id);
         int diamondNum = ShopCtrl.GetDiamondNumById(id);
-        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(diamondNum);
+        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(diamondNum, 0);
     }
     #endregion
 
@@ -86,13 +86,13 @@ public class SDKCallback : MonoBehaviour
     public void SDKCallbackReward(int diamond)
     {
         ManagerDebug.Log("奖励事件 : "+diamond);
-        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(diamond);
+        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(diamond, 2);
     }
     public void SDKCallbackReward(string diamond)
     {
         ManagerDebug.Log("奖励事件STR : "+diamond);
         int temp = int.Parse(diamond);
-        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(temp);
+        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(temp, 2);
     }
 
     //弹框关闭时回调（视频/中插）

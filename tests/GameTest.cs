@@ -1,0 +1,138 @@
+// Runs the game as the start does: the same scenes, the phone SDK stand-in, frames of game time.
+// Each test is a fresh player on its own data folder; the game server stand-in runs in-process on a
+// loopback port, reached through the proxy setting as the README's http_proxy does.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Reflection;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected SdkActivity Sdk;
+    protected ServerState Server;
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    WebApplication app;
+
+    protected GameTest()
+    {
+        Debug.Output = TextWriter.Null;
+        Application.platform = RuntimePlatform.Android;
+        Application.systemLanguage = SystemLanguage.English;
+        ServerDown();
+    }
+
+    /// <summary>Starts the game: the start scene, then its splash, as the player sees it.</summary>
+    protected void Start(bool throughSplash = true)
+    {
+        Engine.Reset();
+        ResetGameStatics();
+        Application.persistentDataPath = DataPath;
+        Sdk = SdkActivity.Install();
+        Scenes.Register();
+        Engine.LoadFirstScene("start");
+        if (throughSplash) Wait(2.1f);
+    }
+
+    /// <summary>The game's static state starts over, as in a new process.</summary>
+    static void ResetGameStatics()
+    {
+        foreach (var (field, value) in Pristine.Value) field.SetValue(null, Copy(value));
+    }
+
+    static readonly Lazy<(FieldInfo, object)[]> Pristine = new Lazy<(FieldInfo, object)[]>(() =>
+        typeof(Game).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+            .SelectMany(t =>
+            {
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            })
+            .Where(f => !f.IsLiteral && !f.IsInitOnly)
+            .Select(f => (f, Copy(f.GetValue(null)))).ToArray());
+
+    static object Copy(object value)
+    {
+        if (value is Array array) return array.Clone();
+        if (value is System.Collections.IDictionary dictionary)
+        {
+            var copy = (System.Collections.IDictionary)Activator.CreateInstance(value.GetType());
+            foreach (System.Collections.DictionaryEntry e in dictionary) copy[e.Key] = Copy(e.Value);
+            return copy;
+        }
+        if (value is System.Collections.IList list && !(value is Array))
+        {
+            var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+            foreach (object item in list) copy.Add(Copy(item));
+            return copy;
+        }
+        return value;
+    }
+
+    protected void ServerUp()
+    {
+        if (app == null)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Server = new ServerState();
+            app = GameServerApp.Create("http://127.0.0.1:" + port, Server);
+            app.StartAsync().Wait();
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+        }
+    }
+
+    /// <summary>A proxy that answers nothing: the server is unreachable.</summary>
+    protected static void ServerDown() { HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9"); }
+
+    protected static void Wait(float seconds) { Engine.Run(seconds); }
+    protected static void Frame() { Engine.Step(); }
+
+    protected static void Click(string path)
+    {
+        string result = Program.Click(path);
+        Assert.StartsWith("clicked", result);
+    }
+
+    protected static GameObject Find(string path)
+    {
+        GameObject go = Engine.Lookup(path);
+        Assert.True(go != null, "nothing at " + path);
+        return go;
+    }
+
+    protected static bool Shown(string path)
+    {
+        GameObject go = Engine.Lookup(path);
+        return go != null && go.activeInHierarchy && go.transform.lossyScale.x != 0;
+    }
+
+    protected static string TextOf(string path) { return Find(path).GetComponent<Text>().text; }
+
+    protected static string ScreenText() { return Program.Screen(); }
+
+    /// <summary>Signs in with the guest button and lets the answers arrive.</summary>
+    protected void GuestSignIn()
+    {
+        Click("Canvas/PopupLogin/View/BtnGuest");
+        Wait(1);
+    }
+
+    public virtual void Dispose()
+    {
+        Assert.Empty(Engine.Errors);
+        Engine.Reset();
+        app?.StopAsync().Wait();
+        ServerDown();
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+}
