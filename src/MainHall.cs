@@ -264,7 +264,7 @@ public class MainHall : MonoBehaviour
 
     private void Start()
     {
-        // The head and logout buttons stay hidden until FinishLogin shows them.
+        // The head and logout buttons stay hidden until FinishLogin shows them (at once when signed in).
         pointMail.SetActive(false);
 
         btnHead.gameObject.SetActive(false);
@@ -280,6 +280,8 @@ public class MainHall : MonoBehaviour
 
         CheckGameModePoint();
         CheckRolePoint();
+        if (Global.isLogin)
+            FinishLogin();
     }
     //当登录完成时
     public void FinishLogin()

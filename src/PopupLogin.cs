@@ -53,6 +53,7 @@ public class PopupLogin : MonoBehaviour {
         Global.jsonFriend = "{\"ids\":[]}";
         HideView();
         UIManagerMain.GetSingleton().mainHall.InitAnim();
+        UIManagerMain.GetSingleton().mainHall.FinishLogin();
         FileData.WriteLoginAccount(Global.account, Global.userName, Global.headImgUrl, Global.platform);
         // Platform "0" is what LoginFailed assigns to an account built from SDK.GetMacAddress().
         // Such players get the notice offering Facebook or Twitter sign-in.
@@ -115,6 +116,7 @@ public class PopupLogin : MonoBehaviour {
         UIManagerMain.GetSingleton().popupMenu.SetSignInInfo(FileData.dicAccount[FileData.username].ToString(), null);
         HideView();
         UIManagerMain.GetSingleton().mainHall.InitAnim();
+        UIManagerMain.GetSingleton().mainHall.FinishLogin();
         // Saves the resolved account, including a newly generated guest one.
         FileData.WriteLoginAccount(Global.account, Global.userName, Global.headImgUrl, Global.platform);
         UIManagerMain.GetSingleton().mainHall.UpdateAllMainHallData();

@@ -39,7 +39,7 @@ public abstract class GameTest : IDisposable
         Sdk = SdkActivity.Install();
         Scenes.Register();
         Engine.LoadFirstScene("start");
-        if (throughSplash) Wait(2.1f);
+        if (throughSplash) Wait(2.5f);
     }
 
     /// <summary>The game's static state starts over, as in a new process.</summary>

@@ -8,6 +8,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -65,7 +66,10 @@ namespace UnityEngine
             for (int i = 0; i < frames && !QuitRequested; i++) Step();
         }
 
-        /// <summary>Finds the object at a hierarchy path, or null; creates nothing.</summary>
+        /// <summary>
+        /// Finds the object at a hierarchy path, or null; creates nothing. "Name[2]" is the third of
+        /// the children so named.
+        /// </summary>
         public static GameObject Lookup(string path)
         {
             string[] parts = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
@@ -73,7 +77,14 @@ namespace UnityEngine
             {
                 if (root.name != parts[0] || root.destroyed) continue;
                 Transform t = root;
-                for (int i = 1; i < parts.Length && t != null; i++) t = t.FindExisting(parts[i]);
+                for (int i = 1; i < parts.Length && t != null; i++)
+                {
+                    string name = parts[i];
+                    int nth = 0;
+                    int open = name.LastIndexOf('[');
+                    if (name.EndsWith("]") && open > 0 && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out nth)) name = name.Substring(0, open);
+                    t = t.children.FindAll(c => c.name == name && !c.destroyed).ElementAtOrDefault(nth);
+                }
                 if (t != null) return t.gameObject;
             }
             return null;

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class HallTests : GameTest
+{
+    [Fact]
+    public void HallShowsDiamondsEnergyCountdownBestScoreRedDotsAndTheHeadOpensLogout()
+    {
+        Start();
+        GuestSignIn();
+        Click("Canvas/PopupGoodNews/btnClose");
+        Wait(0.5f);
+        Assert.Equal("0", TextOf("Canvas/ImageDiamond/TextDiamond"));
+        Assert.StartsWith("10", TextOf("Canvas/ImageEnergy/TextEnergy"));
+        Assert.True(Shown("Canvas/BtnTollGate/Point"));
+        Assert.True(Shown("Canvas/BtnTheme/Point"));
+        Assert.False(Shown("Canvas/BottomMenu/BtnMail/Point"));
+
+        GameManager.GetSingleton().energyCtrl.UseEnergy(1);
+        Wait(0.3f);
+        Assert.Matches("^9<size=30>  (10:0|9:59)</size>$", TextOf("Canvas/ImageEnergy/TextEnergy"));
+
+        FileData.SetScore(0, 7);
+        UIManagerMain.GetSingleton().mainHall.UpdateMaxScore();
+        Assert.Equal("7", TextOf("Canvas/TextMax"));
+
+        Assert.False(Shown("Canvas/BtnLogout"));
+        Click("Canvas/BtnHead");
+        Wait(0.5f);
+        Assert.True(Shown("Canvas/BtnLogout"));
+    }
+}
