@@ -120,6 +120,49 @@ public abstract class GameTest : IDisposable
 
     protected static string ScreenText() { return Program.Screen(); }
 
+    /// <summary>Signs in offline and picks a mode card: 0 mountain, 1 island, 2 castle.</summary>
+    protected void ToHallWithMode(int card)
+    {
+        Start();
+        GuestSignIn();
+        Click("Canvas/PopupGoodNews/btnClose");
+        Click("Canvas/BtnTollGate");
+        Wait(0.5f);
+        Click("Canvas/PopupTollGate/ScrollView/Content/ItemTollGate(Clone)[" + card + "]");
+        Wait(0.5f);
+    }
+
+    protected static Game Game { get { return GameManager.GetSingleton().game; } }
+    protected static Transform Character { get { return GameManager.GetSingleton().characterCtrl.transform; } }
+
+    /// <summary>Starts a round from the hall and waits until the character can jump.</summary>
+    protected void StartRound(int card)
+    {
+        ToHallWithMode(card);
+        Click("Canvas/BtnStart");
+        Wait(4.5f);
+    }
+
+    /// <summary>
+    /// Plays the physics engine's part: a tap, then, once the jump is coming down, the contact with
+    /// the given floor or block.
+    /// </summary>
+    protected static void JumpOnto(GameObject floor)
+    {
+        floor.tag = "cubeObj";
+        Engine.Tap();
+        for (int i = 0; i < 100 && Up(); i++) Frame();
+        Frame();
+        Character.SendMessage("OnCollisionEnter", new Collision(floor));
+    }
+
+    static bool Up()
+    {
+        var cube = Character.GetComponent<CharacterCtrlCube>();
+        var castle = Character.GetComponent<CharacterCtrlCastle>();
+        return cube.enabled ? cube.isUp : castle.isUp;
+    }
+
     /// <summary>Signs in with the guest button and lets the answers arrive.</summary>
     protected void GuestSignIn()
     {

@@ -3,21 +3,6 @@ using Xunit;
 
 public class RoundTests : GameTest
 {
-    /// <summary>Signs in offline and picks a mode card: 0 mountain, 1 island, 2 castle.</summary>
-    protected void ToHallWithMode(int card)
-    {
-        Start();
-        GuestSignIn();
-        Click("Canvas/PopupGoodNews/btnClose");
-        Click("Canvas/BtnTollGate");
-        Wait(0.5f);
-        Click("Canvas/PopupTollGate/ScrollView/Content/ItemTollGate(Clone)[" + card + "]");
-        Wait(0.5f);
-    }
-
-    protected static Game Game { get { return GameManager.GetSingleton().game; } }
-    protected static Transform Character { get { return Find("Character").transform; } }
-
     [Theory]
     [InlineData(2, 0, "CastleContent")]
     [InlineData(1, 1, "CubeContent")]
@@ -27,7 +12,7 @@ public class RoundTests : GameTest
         ToHallWithMode(card);
         Assert.Equal(mode, FileData.GetSelectTheme());
         Click("Canvas/BtnStart");
-        Wait(3.5f);
+        Wait(4.5f);
         Assert.Equal(9, FileData.GetEnergy());
         Assert.False(Shown("Canvas/BtnStart"));
         Assert.True(Game.isStartGame);

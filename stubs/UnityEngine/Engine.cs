@@ -107,8 +107,11 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets all frames, scenes' objects and messages.</summary>
         public static void Reset()
         {
-            foreach (Transform root in roots.ToArray()) root.gameObject.destroyed = true;
-            foreach (MonoBehaviour mb in behaviours) mb.destroyed = true;
+            foreach (GameObject go in SceneObjects())
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             roots.Clear();
             behaviours.Clear();
             pendingAwake.Clear();
