@@ -97,10 +97,21 @@ public abstract class GameTest : IDisposable
     protected static void Wait(float seconds) { Engine.Run(seconds); }
     protected static void Frame() { Engine.Step(); }
 
+    /// <summary>Runs frames until the condition holds, for at most the given game time.</summary>
+    protected static bool WaitUntil(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i * Engine.FrameTime < seconds; i++)
+        {
+            if (condition()) return true;
+            Frame();
+        }
+        return condition();
+    }
+
     protected static void Click(string path)
     {
         string result = Program.Click(path);
-        Assert.StartsWith("clicked", result);
+        Assert.True(result.StartsWith("clicked"), result);
     }
 
     protected static GameObject Find(string path)

@@ -23,6 +23,8 @@ namespace UnityEngine
         static readonly List<Transform> roots = new List<Transform>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
+        // Start comes in the order the behaviours were enabled, as in Unity.
+        static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(double at, Object obj)> destroys = new List<(double, Object)>();
         static readonly List<(double at, MonoBehaviour mb, string method)> invokes = new List<(double, MonoBehaviour, string)>();
@@ -115,6 +117,7 @@ namespace UnityEngine
             roots.Clear();
             behaviours.Clear();
             pendingAwake.Clear();
+            startQueue.Clear();
             coroutines.Clear();
             destroys.Clear();
             invokes.Clear();
@@ -139,7 +142,7 @@ namespace UnityEngine
                 if (target != null) target.SendMessage(m.method, m.msg);
             }
 
-            foreach (MonoBehaviour mb in Live())
+            foreach (MonoBehaviour mb in startQueue.ToArray())
             {
                 if (!mb.started && Runs(mb))
                 {
@@ -147,6 +150,7 @@ namespace UnityEngine
                     Call(mb, "Start");
                 }
             }
+            startQueue.RemoveAll(mb => mb.started || mb.destroyed);
             foreach (MonoBehaviour mb in Live()) if (mb.started && Runs(mb)) Call(mb, "FixedUpdate");
             ResumeCoroutines(c => c.wait is WaitForFixedUpdate);
             foreach (MonoBehaviour mb in Live()) if (mb.started && Runs(mb)) Call(mb, "Update");
@@ -216,7 +220,13 @@ namespace UnityEngine
             if (mb.awoken || mb.destroyed || !mb.gameObject.activeInHierarchy) return;
             mb.awoken = true;
             Call(mb, "Awake");
-            if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable");
+            if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Enable(mb);
+        }
+
+        internal static void Enable(MonoBehaviour mb)
+        {
+            Call(mb, "OnEnable");
+            if (!mb.started && !startQueue.Contains(mb)) startQueue.Add(mb);
         }
 
         internal static void ActivationChanged(GameObject go, bool active)
@@ -232,7 +242,7 @@ namespace UnityEngine
                     if (active)
                     {
                         if (!mb.awoken) { if (loading) { if (!pendingAwake.Contains(mb)) pendingAwake.Add(mb); } else Wake(mb); }
-                        else if (mb.enabled) Call(mb, "OnEnable");
+                        else if (mb.enabled) Enable(mb);
                     }
                     else
                     {

@@ -257,7 +257,10 @@ namespace UnityEngine
                 if (enabledFlag == value) return;
                 enabledFlag = value;
                 if (this is MonoBehaviour mb && mb.awoken && gameObject.activeInHierarchy)
-                    Engine.Call(mb, value ? "OnEnable" : "OnDisable");
+                {
+                    if (value) Engine.Enable(mb);
+                    else Engine.Call(mb, "OnDisable");
+                }
             }
         }
         public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
