@@ -223,6 +223,13 @@ namespace UnityEngine
             if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Enable(mb);
         }
 
+        internal static void WakeInactive(MonoBehaviour mb)
+        {
+            if (loading || mb.awoken || mb.gameObject.isAsset) return;
+            mb.awoken = true;
+            Call(mb, "Awake");
+        }
+
         internal static void Enable(MonoBehaviour mb)
         {
             Call(mb, "OnEnable");

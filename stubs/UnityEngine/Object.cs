@@ -120,7 +120,10 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             if (type.IsAbstract || type.IsInterface) return null;
-            return AddComponent(type);
+            Component added = AddComponent(type);
+            // As if the placeholder prefab had held it: it wakes even on an inactive object.
+            if (added is MonoBehaviour mb) Engine.WakeInactive(mb);
+            return added;
         }
 
         internal T FindComponent<T>() where T : Component
