@@ -48,7 +48,10 @@ public static class Scenes
 
     static void BuildMain()
     {
-        new GameObject("Canvas").AddComponent<UIManagerMain>();
+        var canvas = new GameObject("Canvas");
+        canvas.AddComponent<UIManagerMain>();
+        // The shop's red dot starts hidden: the scripts only ever show it, when a sale is on.
+        canvas.transform.Find("BottomMenu/BtnShop/Point").gameObject.SetActive(false);
         new GameObject("GameManager").AddComponent<GameManager>();
         new GameObject("Net").AddComponent<Net>();
         new GameObject("CameraScreenShoot").AddComponent<ScreenShoot>();

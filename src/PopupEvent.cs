@@ -18,9 +18,10 @@ public class PopupEvent : MonoBehaviour
             UIManagerMain.GetSingleton().RemoveOpenPopup(this);
     }
 
+    /// <summary>
+    /// Each popup hides in its own way; it leaves the list of open popups once it is inactive.
+    /// </summary>
     public virtual void HideView()
     {
-        if (UIManagerMain.GetSingleton() != null)
-            UIManagerMain.GetSingleton().RemoveOpenPopup(this);
     }
 }
