@@ -92,12 +92,8 @@ public class FriendsTests : GameTest
     {
         FriendPlays();
         PlayerSignsIn();
-        Click("Canvas/BtnTollGate");
-        Wait(0.5f);
-        Click("Canvas/PopupTollGate/ScrollView/Content/ItemTollGate(Clone)[1]");
-        Wait(0.5f);
-        Click("Canvas/BtnStart");
-        Wait(4.5f);
+        PickMode(1);
+        PlayRound();
         Assert.True(Shown("LineCanvas/PreShow/GameObject"));
         JumpOnto(Find("CubeContent").transform.GetChild(0).gameObject);
         Assert.True(Shown("LineCanvas/MileLine/Line"));

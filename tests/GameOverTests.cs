@@ -4,35 +4,10 @@ using Xunit;
 
 public class GameOverTests : GameTest
 {
-    /// <summary>An online island round that ends after one landing; ads don't start by themselves.</summary>
-    void RoundOverAfterOnePoint()
-    {
-        ServerUp();
-        Server.Ads = new[] { 0, 15 };
-        Start();
-        GuestSignIn();
-        Click("Canvas/PopupGoodNews/btnClose");
-        Click("Canvas/PopupLoginNotice/btnLater");
-        Click("Canvas/BtnTollGate");
-        Wait(0.5f);
-        Click("Canvas/PopupTollGate/ScrollView/Content/ItemTollGate(Clone)[1]");
-        Wait(0.5f);
-        Click("Canvas/BtnStart");
-        Wait(4.5f);
-        Transform cubes = Find("CubeContent").transform;
-        JumpOnto(cubes.GetChild(0).gameObject);
-        Wait(2);
-        GameObject next = cubes.GetChild(1).gameObject;
-        next.tag = "cubeObj";
-        next.transform.position = new Vector3(next.transform.position.x, Character.position.y, 0);
-        Character.SendMessage("OnCollisionEnter", new Collision(next));
-        Wait(2.5f);
-    }
-
     [Fact]
     public void GameOverSavesAndSendsTheBestScoreShowsTheSharePanelSharesTheShotAndGoesHome()
     {
-        RoundOverAfterOnePoint();
+        OnlineRoundOverAfterOnePoint(0);
         Assert.Equal(1, FileData.GetScore(1));
         Assert.Equal(1, Server.Players[Global.account].Scores[1]);
         Assert.True(Shown("Canvas/PopupShare"));
@@ -54,7 +29,7 @@ public class GameOverTests : GameTest
     [Fact]
     public void ReviveWithDiamondsOpensTheShopWhenTooFewElseCountsDownAndGoesOn()
     {
-        RoundOverAfterOnePoint();
+        OnlineRoundOverAfterOnePoint(0);
         Click("Canvas/PopupShare/Root/Content/btnRevive");
         Wait(0.5f);
         Assert.True(Shown("Canvas/PopupShop"));
@@ -76,7 +51,7 @@ public class GameOverTests : GameTest
     [Fact]
     public void ReviveByAnAdCountsTheAdOfTheDayAndGoesOn()
     {
-        RoundOverAfterOnePoint();
+        OnlineRoundOverAfterOnePoint(0);
         Click("Canvas/PopupShare/Root/Content/btnReviveAds");
         Wait(3.9f);
         Assert.False(Game.isStartGame);

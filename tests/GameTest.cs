@@ -131,27 +131,53 @@ public abstract class GameTest : IDisposable
 
     protected static string ScreenText() { return Program.Screen(); }
 
-    /// <summary>Signs in offline and picks a mode card: 0 mountain, 1 island, 2 castle.</summary>
-    protected void ToHallWithMode(int card)
+    /// <summary>Picks a mode card in the hall: 0 mountain, 1 island, 2 castle.</summary>
+    protected static void PickMode(int card)
     {
-        Start();
-        GuestSignIn();
-        Click("Canvas/PopupGoodNews/btnClose");
         Click("Canvas/BtnTollGate");
         Wait(0.5f);
         Click("Canvas/PopupTollGate/ScrollView/Content/ItemTollGate(Clone)[" + card + "]");
         Wait(0.5f);
     }
 
+    /// <summary>Signs in (offline unless the server is up) and picks a mode card.</summary>
+    protected void ToHallWithMode(int card)
+    {
+        Start();
+        GuestSignIn();
+        Click("Canvas/PopupGoodNews/btnClose");
+        PickMode(card);
+    }
+
     protected static Game Game { get { return GameManager.GetSingleton().game; } }
     protected static Transform Character { get { return GameManager.GetSingleton().characterCtrl.transform; } }
 
     /// <summary>Starts a round from the hall and waits until the character can jump.</summary>
+    protected static void PlayRound()
+    {
+        Click("Canvas/BtnStart");
+        Wait(4.5f);
+    }
+
     protected void StartRound(int card)
     {
         ToHallWithMode(card);
-        Click("Canvas/BtnStart");
-        Wait(4.5f);
+        PlayRound();
+    }
+
+    /// <summary>An online island round: one landing, then a side hit; the game-over panel has opened.</summary>
+    protected void OnlineRoundOverAfterOnePoint(int adType)
+    {
+        ServerUp();
+        Server.Ads = new[] { adType, 15 };
+        StartRound(1);
+        Transform cubes = Find("CubeContent").transform;
+        JumpOnto(cubes.GetChild(0).gameObject);
+        GameObject next = cubes.GetChild(1).gameObject;
+        next.tag = "cubeObj";
+        next.transform.position = new Vector3(next.transform.position.x, Character.position.y, 0);
+        Character.SendMessage("OnCollisionEnter", new Collision(next));
+        Wait(3);
     }
 
     /// <summary>

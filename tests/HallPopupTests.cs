@@ -127,10 +127,7 @@ public class HallPopupTests : GameTest
     public void PickingAModeSavesItAndReloadsGroundSkyAndCharacter()
     {
         ToHall();
-        Click("Canvas/BtnTollGate");
-        Wait(0.5f);
-        Click("Canvas/PopupTollGate/ScrollView/Content/ItemTollGate(Clone)[0]");
-        Wait(0.5f);
+        PickMode(0);
         Assert.False(Shown("Canvas/PopupTollGate"));
         Assert.Equal(2, FileData.GetSelectTheme());
         Assert.Equal("Ground2(Clone)", Find("Ground").transform.GetChild(0).name);

@@ -4,43 +4,19 @@ using Xunit;
 
 public class MoreJobsTests : GameTest
 {
-    /// <summary>An online island round with one landing, then a side hit; the panel opens after the camera.</summary>
-    void OnlineRoundOver(int adType)
-    {
-        ServerUp();
-        Server.Ads = new[] { adType, 15 };
-        Start();
-        GuestSignIn();
-        Click("Canvas/PopupGoodNews/btnClose");
-        Click("Canvas/PopupLoginNotice/btnLater");
-        Click("Canvas/BtnTollGate");
-        Wait(0.5f);
-        Click("Canvas/PopupTollGate/ScrollView/Content/ItemTollGate(Clone)[1]");
-        Wait(0.5f);
-        Click("Canvas/BtnStart");
-        Wait(4.5f);
-        Transform cubes = Find("CubeContent").transform;
-        JumpOnto(cubes.GetChild(0).gameObject);
-        GameObject next = cubes.GetChild(1).gameObject;
-        next.tag = "cubeObj";
-        next.transform.position = new Vector3(next.transform.position.x, Character.position.y, 0);
-        Character.SendMessage("OnCollisionEnter", new Collision(next));
-        Wait(3);
-    }
-
     [Theory]
     [InlineData(1, true)]
     [InlineData(0, false)]
     public void TheServersAdSettingDecidesWhetherTheAdReviveStartsByItself(int adType, bool starts)
     {
-        OnlineRoundOver(adType);
+        OnlineRoundOverAfterOnePoint(adType);
         Assert.Equal(starts, Sdk.Calls.Contains("SDKAdsRevive()"));
     }
 
     [Fact]
     public void AnalyticsReachTheSdk()
     {
-        OnlineRoundOver(0);
+        OnlineRoundOverAfterOnePoint(0);
         Assert.Contains("SDKOnPageStart(1)", Sdk.Calls);
         Assert.Contains("SDKOnCharacterUse(0)", Sdk.Calls);
         Assert.Contains("onTrackAction(ISLAND_STAGE_1)", Sdk.Calls);

@@ -11,8 +11,7 @@ public class RoundTests : GameTest
     {
         ToHallWithMode(card);
         Assert.Equal(mode, FileData.GetSelectTheme());
-        Click("Canvas/BtnStart");
-        Wait(4.5f);
+        PlayRound();
         Assert.Equal(9, FileData.GetEnergy());
         Assert.False(Shown("Canvas/BtnStart"));
         Assert.True(Game.isStartGame);

@@ -266,7 +266,6 @@ namespace UnityEngine
                 }
             }
         }
-        public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -284,7 +283,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
     }
 }

@@ -110,13 +110,6 @@ namespace UnityEngine
             return NewChild(childName);
         }
 
-        internal Transform FindExisting(string childName)
-        {
-            foreach (Transform c in children)
-                if (c.name == childName && !c.destroyed) return c;
-            return null;
-        }
-
         Transform NewChild(string childName)
         {
             bool asset = Engine.creatingAsset;
