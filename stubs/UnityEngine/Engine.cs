@@ -272,19 +272,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void SendToAll(string method, object arg)
+        internal static void SendToAll(string method)
         {
-            foreach (MonoBehaviour mb in Live())
-            {
-                if (!Runs(mb)) continue;
-                for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                {
-                    MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (m == null) continue;
-                    m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
-                    break;
-                }
-            }
+            foreach (MonoBehaviour mb in Live()) if (Runs(mb)) Call(mb, method);
         }
 
         internal static void ScheduleDestroy(Object obj, float t)

@@ -189,10 +189,10 @@ namespace UnityEngine
         internal static GameObject Clone(GameObject original)
         {
             var map = new Dictionary<object, object>();
-            bool wasLoading = Engine.creatingAsset;
+            bool wasCreatingAsset = Engine.creatingAsset;
             Engine.creatingAsset = false;
             GameObject copy = CopyTree(original, null, map);
-            Engine.creatingAsset = wasLoading;
+            Engine.creatingAsset = wasCreatingAsset;
             copy.name = original.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component src && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);

@@ -52,7 +52,7 @@ namespace UnityEngine
         }
         public static void Quit()
         {
-            Engine.SendToAll("OnApplicationQuit", null);
+            Engine.SendToAll("OnApplicationQuit");
             Engine.QuitRequested = true;
         }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
