@@ -56,6 +56,7 @@ public static class Program
         GameObject go = Engine.Lookup(path);
         if (go == null) return "refused: nothing at " + path;
         if (!go.activeInHierarchy) return "refused: " + path + " is not active";
+        if (go.transform.lossyScale.x == 0) return "refused: " + path + " is not shown";
         Selectable selectable;
         if (!go.TryGetComponent(out selectable)) return "refused: " + path + " is not a button";
         for (Transform t = go.transform; t != null; t = t.parent)

@@ -1,5 +1,6 @@
 // The two scenes as a scene file would hold them: the root objects with their scripts, the inspector
-// fields no script looks up, and PopupCommon's two button handlers. The scripts find or add the rest.
+// fields no script looks up, PopupCommon's two button handlers and the objects that start hidden.
+// The scripts find or add the rest.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -52,6 +53,19 @@ public static class Scenes
         canvas.AddComponent<UIManagerMain>();
         // The shop's red dot starts hidden: the scripts only ever show it, when a sale is on.
         canvas.transform.Find("BottomMenu/BtnShop/Point").gameObject.SetActive(false);
+        // The friends' head slots start hidden: LineCtrl shows and fills them, ahead of the player
+        // (the first with the friend's score) and on the line near that score.
+        Transform lineCanvas = new GameObject("LineCanvas").transform;
+        for (int i = 1; i <= 3; i++)
+        {
+            foreach (string slots in new[] { "PreShow/Head", "MileLine/Content/Head" })
+            {
+                Transform slot = lineCanvas.Find(slots + i);
+                slot.Find("Image/Head").gameObject.AddComponent<Image>();
+                slot.gameObject.SetActive(false);
+            }
+        }
+        lineCanvas.Find("PreShow/Head1/Score").gameObject.AddComponent<Text>();
         new GameObject("GameManager").AddComponent<GameManager>();
         new GameObject("Net").AddComponent<Net>();
         new GameObject("CameraScreenShoot").AddComponent<ScreenShoot>();

@@ -141,7 +141,7 @@ public class MainHall : MonoBehaviour
         btnLogout.onClick.AddListener(delegate ()
         {
             SoundController.GetSingleton().StartPlay("Sound/btnclick", false);
-            FinishLogout();
+            UIManagerMain.GetSingleton().popupMenu.OnLogoutClick();
 
         });
         //btn排行点击

@@ -304,7 +304,7 @@ public class PopupMenu : PopupEvent
     }
 
 
-    private void OnLogoutClick()
+    public void OnLogoutClick()
     {
         // Save before clearing account state, then reload the Main scene so all screens start over
         // logged out.

@@ -94,10 +94,13 @@ public class FriendsTests : GameTest
         PlayerSignsIn();
         PickMode(1);
         PlayRound();
-        Assert.True(Shown("LineCanvas/PreShow/GameObject"));
+        Assert.True(Shown("LineCanvas/PreShow/Head1"));
+        Assert.False(Shown("LineCanvas/PreShow/Head2"));
+        Assert.Equal("5", TextOf("LineCanvas/PreShow/Head1/Score"));
         JumpOnto(Find("CubeContent").transform.GetChild(0).gameObject);
         Assert.True(Shown("LineCanvas/MileLine/Line"));
-        Assert.False(Shown("LineCanvas/PreShow/GameObject"));
+        Assert.True(Shown("LineCanvas/MileLine/Content/Head1"));
+        Assert.False(Shown("LineCanvas/PreShow/Head1"));
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 public class HallTests : GameTest
 {
     [Fact]
-    public void HallShowsDiamondsEnergyCountdownBestScoreRedDotsAndTheHeadOpensLogout()
+    public void HallShowsDiamondsEnergyCountdownBestScoreRedDotsAndTheHeadOpensLogoutThatEndsAtSignIn()
     {
         Start();
         GuestSignIn();
@@ -29,5 +29,9 @@ public class HallTests : GameTest
         Click("Canvas/BtnHead");
         Wait(0.5f);
         Assert.True(Shown("Canvas/BtnLogout"));
+        Click("Canvas/BtnLogout");
+        Wait(0.5f);
+        Assert.False(Global.isLogin);
+        Assert.True(Shown("Canvas/PopupLogin"));
     }
 }

@@ -171,16 +171,14 @@ namespace UnityEngine
                 {
                     if (m.Name != methodName) continue;
                     ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length == 1 && (value == null || ps[0].ParameterType.IsInstanceOfType(value)))
-                    {
-                        m.Invoke(mb, new[] { value });
-                        break;
-                    }
-                    if (ps.Length == 0 && value == null)
-                    {
-                        m.Invoke(mb, null);
-                        break;
-                    }
+                    object[] args;
+                    if (ps.Length == 1 && (value == null || ps[0].ParameterType.IsInstanceOfType(value))) args = new[] { value };
+                    else if (ps.Length == 0 && value == null) args = null;
+                    else continue;
+                    // An exception in the receiver is logged and passed over, as for frame calls.
+                    try { m.Invoke(mb, args); }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                    break;
                 }
             }
         }
