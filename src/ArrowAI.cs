@@ -51,7 +51,13 @@ public class ArrowAI : MonoBehaviour {
 
     void OnBecameVisible()
     {
-        StartCoroutine(ShootArrow());
+        // Start already shoots on the first show; only a loop that OnBecameInvisible ended is
+        // started again.
+        if (!isEnable)
+        {
+            isEnable = true;
+            StartCoroutine(ShootArrow());
+        }
     }
 
     public void setConfig(float speed, float waitCd, bool isRight)

@@ -46,7 +46,13 @@ public class BulletAI : MonoBehaviour {
 
     void OnBecameVisible()
     {
-        StartCoroutine(ShootBullet());
+        // Start already shoots on the first show; only a loop that OnBecameInvisible ended is
+        // started again.
+        if (!isEnable)
+        {
+            isEnable = true;
+            StartCoroutine(ShootBullet());
+        }
     }
 
     public void setConfig(float speed, float waitCd)

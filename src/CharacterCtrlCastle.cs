@@ -303,7 +303,7 @@ public class CharacterCtrlCastle : MonoBehaviour,ICharacterCtrl
             }
         }
         // Sets the Euler angles to (0, 1, 0), a 1-degree yaw.
-        characterRigidbody.transform.eulerAngles = Vector3.up;
+        characterRigidbody.transform.eulerAngles = Vector3.zero;
         characterRigidbody.transform.position = newCube.position + Vector3.up * 0.06f;
         characterRigidbody.transform.SetParent(newCube);
         characterRigidbody.constraints = RigidbodyConstraints.FreezePosition | RigidbodyConstraints.FreezeRotation;

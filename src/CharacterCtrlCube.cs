@@ -330,7 +330,7 @@ public class CharacterCtrlCube : MonoBehaviour,ICharacterCtrl
     /// </summary>
     public void SetCharacterRightPosition()
     {
-        characterRigidbody.transform.eulerAngles = Vector3.up;
+        characterRigidbody.transform.eulerAngles = Vector3.zero;
         int index = GameManager.GetSingleton().game.cubesCount;
         //防止越界
         if (index >= GameManager.GetSingleton().cubeCtrl.transform.childCount)

@@ -33,7 +33,9 @@ public class CubeCtrl : MonoBehaviour
             cubeObjs = Resources.LoadAll("Prefab/CubeObj/Other/Obj" + FileData.GetSelectTheme());
         }
         // Both materials are separate copies. Flashing the emission of the perfect material does
-        // not tint the cubes using the normal one.
+        // not tint the cubes using the normal one. The copies of an earlier theme go first.
+        Destroy(noChangeMaterial);
+        Destroy(changeMaterial);
         noChangeMaterial = Instantiate(Resources.Load("Prefab/CubeMaterial/cube" + FileData.GetSelectTheme()) as Material);
         changeMaterial = Instantiate(Resources.Load("Prefab/CubeMaterial/cube" + FileData.GetSelectTheme()) as Material);
 
@@ -167,9 +169,9 @@ public class CubeCtrl : MonoBehaviour
         Color startColor = Color.black;
         Color endColor = new Color(0.43f, 0.57f, 0.71f);
         float timer = Time.deltaTime;
-        // Brightens until red passes 0.5 (at timer*3 ≈ 1.16), then fades back down to 0.01 from
-        // that colour.
-        while(color.r < 0.5f)
+        // Brightens until red reaches the end colour's 0.43 (at timer*3 = 1), then fades back down
+        // to 0.01 from that colour.
+        while(color.r < endColor.r)
         {
             color = Color.Lerp(startColor, endColor, timer * 3);
             changeMaterial.SetColor("_EmissionColor", color);

@@ -53,7 +53,7 @@ public class CubeObj : MonoBehaviour {
             }
             else{
                 while (transform.localPosition.x > -moveRange && GameManager.GetSingleton().game != null && GameManager.GetSingleton().game.isStartGame) {
-                    transform.position = new Vector3(Mathf.Clamp(transform.localPosition.x - Time.deltaTime * speed, -moveRange, moveRange), transform.localPosition.y, transform.localPosition.z);
+                    transform.localPosition = new Vector3(Mathf.Clamp(transform.localPosition.x - Time.deltaTime * speed, -moveRange, moveRange), transform.localPosition.y, transform.localPosition.z);
                     yield return null;
                 }
             }
@@ -72,7 +72,7 @@ public class CubeObj : MonoBehaviour {
             }
             else {
                 while (transform.localPosition.x > 0 && GameManager.GetSingleton().game != null && GameManager.GetSingleton().game.isStartGame) {
-					transform.position = new Vector3(Mathf.Clamp(transform.localPosition.x - Time.deltaTime * speed, 0, moveRange), transform.localPosition.y, transform.localPosition.z);
+					transform.localPosition = new Vector3(Mathf.Clamp(transform.localPosition.x - Time.deltaTime * speed, 0, moveRange), transform.localPosition.y, transform.localPosition.z);
                     yield return null;
                 }
             }

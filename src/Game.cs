@@ -63,6 +63,8 @@ public class Game : MonoBehaviour
         if (gameCtrl != null)
             StopCoroutine(gameCtrl);
         isStartGame = true;
+        // A round ended by OverGame (Init does so for a running round) leaves cubeWait set.
+        cubeWait = false;
         switch (gameType)
         {
             case 1:

@@ -19,8 +19,8 @@ public class ItemCastle : MonoBehaviour
         transform.GetComponent<Button>().onClick.AddListener(() =>
         {
             SoundController.GetSingleton().StartPlay("Sound/btnclick", false);
-            GameManager.GetSingleton().game.Init(2, modeType, null, config);
-            FileData.SetSelectTheme(2);
+            GameManager.GetSingleton().game.Init(0, modeType, null, config);
+            FileData.SetSelectTheme(0);
             GameManager.GetSingleton().LoadTheme();
             UIManagerMain.GetSingleton().mainHall.InitAnim();
             UIManagerMain.GetSingleton().popupTollGate.HideView();

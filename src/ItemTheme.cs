@@ -115,7 +115,7 @@ public class ItemTheme : MonoBehaviour
                 }
                 break;
             case 5:
-
+                isUnlock = false;
                 string name = string.Empty;
                 for (int i = 0; i < ConfigData.tollGateModes.Length; i++)
                 {
@@ -129,14 +129,13 @@ public class ItemTheme : MonoBehaviour
                 {
                     // Reads the "|"-separated level states that ItemTollGateMode saves under the
                     // mode name plus "Score"; unlockNum is the 1-based level index and a "1" there
-                    // unlocks.
+                    // unlocks. A key never saved reads as one empty state.
                     string tollGateCheck = PlayerPrefs.GetString(name + "Score");
                     string[] states = tollGateCheck.Split('|');
-                    // If the index is out of range or the state is not 1, isUnlock is left at its
-                    // previous value rather than set false.
+                    // If the index is out of range or the state is not 1, the card stays locked.
                     if (config.unlockNum <= states.Length)
                     {
-                        if (int.Parse(states[config.unlockNum - 1]) == 1)
+                        if (states[config.unlockNum - 1] == "1")
                         {
                             isUnlock = true;
                         }
@@ -177,8 +176,7 @@ public class ItemTheme : MonoBehaviour
         }
         else
         {
-            // Both branches apply the same sprite, so a locked card also shows "choose2" once
-            // deselected.
+            // A locked card goes back to the locked background that SetShow gave it.
             if (isUnlock)
             {
                 imageBg.sprite = Resources.Load<Sprite>("UI/choose2");
@@ -186,7 +184,7 @@ public class ItemTheme : MonoBehaviour
             }
             else
             {
-                imageBg.sprite = Resources.Load<Sprite>("UI/choose2");
+                imageBg.sprite = Resources.Load<Sprite>("UI/choose3");
                 imageSelect.SetActive(false);
             }
         }

@@ -172,11 +172,10 @@ using System.Collections.Generic;
 			reduceQuality = args["reduceQuality"].ToString();
 			energyPrice = int.Parse(args["energyPrice"].ToString());
 			energyPriceUnlimit = int.Parse(args["energyPriceUnlimit"].ToString());
-			// Fills the template: every "00" becomes the price, then every "11" becomes the count.
-			// For example, "Pay 00 for 11" with price 30 and count 5 gives "Pay 30 for 5". The
-			// price goes in first, so a price whose digits contain "11" is also rewritten by the
-			// second replacement. Both ints must be parsed above this line.
-			buyEnergy = args["buyEnergy"].ToString().Replace("00", energyPrice.ToString()).Replace("11", buyEnergyCount.ToString());
+			// Fills the template in one pass: every "00" becomes the price and every "11" the count.
+			// For example, "Pay 00 for 11" with price 30 and count 5 gives "Pay 30 for 5", and a
+			// price of 110 is not rewritten again. Both ints must be parsed above this line.
+			buyEnergy = System.Text.RegularExpressions.Regex.Replace(args["buyEnergy"].ToString(), "00|11", m => m.Value == "00" ? energyPrice.ToString() : buyEnergyCount.ToString());
 
 			// Read from _args, not args, because the copy loop turned the list into its ToString
 			// form. A value that is not a List<object> leaves assignTollGates null, and Count then

@@ -137,6 +137,7 @@ public class LineCtrl : MonoBehaviour {
                 www.texture.height)), new Vector2(0.5f, 0.5f));
                 sprite = image.sprite;
             }
+            www.Dispose();
         } else
         {
             image.sprite = defaultSprite;

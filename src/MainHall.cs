@@ -181,7 +181,7 @@ public class MainHall : MonoBehaviour
 
                 //爆炸特效
                 imageEnergyEffect.gameObject.SetActive(true);
-                Vector3 v3 = imageEnergyEffect.transform.position;
+                Vector3 v3 = imageEnergyEffect.transform.localPosition;
                 // Start stays disabled during the 0.5s effect flight, so a second tap cannot spend
                 // another unit of energy.
                 btnStart.interactable = false;
@@ -367,9 +367,11 @@ public class MainHall : MonoBehaviour
                 ManagerDebug.Log(listT[i] + "  IS NULL !");
                 continue;
             }
+            // Each element grows to full size over cd seconds, one frame at a time.
             while (listT[i].localScale.x < 1)
             {
-                listT[i].localScale += Time.deltaTime * Vector3.one * cd;
+                listT[i].localScale += Time.deltaTime / cd * Vector3.one;
+                yield return null;
             }
             listT[i].localScale = Vector3.one;
             yield return new WaitForSeconds(cd);
@@ -382,6 +384,7 @@ public class MainHall : MonoBehaviour
         btnNotice.interactable = true;
         btnStart.interactable = true;
         btnShop.interactable = true;
+        btnMail.interactable = true;
         btnMenu.interactable = true;
         listT = null;
     }

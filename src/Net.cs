@@ -166,6 +166,7 @@ public class Net : MonoBehaviour {
                 UIManagerMain.GetSingleton().popupLogin.LoginFailed();
             }
         }
+        uwr.Dispose();
     }
 
 
@@ -278,6 +279,7 @@ public class Net : MonoBehaviour {
                 UIManagerMain.GetSingleton().popupRank.InitRankInfo(type, www.text);
             }
         }
+        www.Dispose();
         www = null;
         Resources.UnloadUnusedAssets();
     }

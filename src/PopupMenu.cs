@@ -181,8 +181,8 @@ public class PopupMenu : PopupEvent
         gameObject.SetActive(true);
 
         content.transform.DOScale(Vector3.one, 0.15f);
-        // Height is set from the child count at 160 per row; inactive children still count, so
-        // hidden buttons leave empty space.
+        // Height is set from the shown children at 160 per row, so hidden buttons leave no empty
+        // space.
         SetContentHeight();
     }
 
@@ -323,7 +323,8 @@ public class PopupMenu : PopupEvent
         int num = 0;
         foreach (Transform child in content)
         {
-            num++;
+            if (child.gameObject.activeSelf)
+                num++;
         }
         // Width 0 in sizeDelta keeps the anchored width; only height grows. Six children give 960.
         content.GetComponent<RectTransform>().sizeDelta = new Vector2(0, num * 160);

@@ -196,12 +196,13 @@ public class PopupRank : PopupEvent
 	void setRankList(string json)
 	{
 		Debug.Log("JSON : " + json);
-		var responseData = Json.Deserialize(json) as Dictionary<string, object>;
-		// Only a response with errcode "0" builds items. Any other code still runs the slide
-		// below, which moves an empty anotherContent into view.
-		if (responseData.ContainsKey("errcode"))
+		var responseData = Json.Deserialize(json) as Dictionary<string, object> ?? new Dictionary<string, object>();
+		// Only a response with errcode "0" builds items. Any other code, and on a switch a board
+		// with no answer yet or none with a code, still runs the slide below, which moves an empty
+		// anotherContent into view and lets the switch buttons work again.
+		if (responseData.ContainsKey("errcode") || side != SIDE_CENTER)
 		{
-			if (responseData["errcode"].ToString() == "0")
+			if (responseData.ContainsKey("errcode") && responseData["errcode"].ToString() == "0")
 			{
 				var jsonList = responseData["data"] as List<object>;
 				selfRank = -1;

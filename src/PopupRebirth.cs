@@ -48,8 +48,7 @@ public class PopupRebirth : MonoBehaviour {
     }
 
     /// <summary>
-    /// Ticks once a second. At 0 it ends the game once and stops. The popup is not hidden here, and
-    /// an Ok click after that still calls RetryGame.
+    /// Ticks once a second. At 0 it ends the game once, hides the popup and stops.
     /// </summary>
     IEnumerator setTimeCount() {
         bool ifCount = true;
@@ -62,6 +61,7 @@ public class PopupRebirth : MonoBehaviour {
             {
                 ifCount = false;
                 GameManager.GetSingleton().game.OverGame();
+                HideView();
             }
         }
     }

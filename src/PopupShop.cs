@@ -63,7 +63,8 @@ public class PopupShop : PopupEvent
         }
         ManagerDebug.Log(content.childCount + "   **    " + (content.childCount + 1) / 2 + "   **     " + (((content.childCount + 1) / 2) * 300));
         // Rows of two: 5 packs give 3 rows, height 3*300 + 2*30 + 50 = 1010.
-        int jj = (content.childCount + 1) / 2;
+        // Counted from the packs: placeholder children are destroyed only at the end of the frame.
+        int jj = (ShopCtrl.listDiamond.Count + 1) / 2;
         content.GetComponent<RectTransform>().sizeDelta = new Vector2(750, jj * 300 + (jj - 1) * 30 + 50);
 
         InitLanguage();

@@ -56,6 +56,8 @@ public class PopupUnlock : MonoBehaviour
         this.btnBuy.onClick.AddListener(delegate
         {
             SoundController.GetSingleton().StartPlay("Sound/btnclick");
+            this.ToBuyRole(this.config, this.index);
+            this.HideView();
         });
         this.btnCancel.onClick.AddListener(delegate
         {

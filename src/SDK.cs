@@ -386,7 +386,7 @@ public class SDK : MonoBehaviour
 #if UNITY_ANDROID
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
-            jo.Call("SDKHasLogin");
+            jo.Call("SDKHasLogin", accountNum, platformNum);
 #else
 		SDKHasLogin(accountNum, platformNum);
 #endif

@@ -54,5 +54,8 @@ public class SkyCtrl : MonoBehaviour
     public static void Over()
     {
         currentIndex = 0;
+        // SetSky lowered the sky by exactly what it took off totalHeight.
+        sky.transform.position += new Vector3(0, 25f - totalHeight, 0);
+        totalHeight = 25f;
     }
 }

@@ -79,6 +79,31 @@ public class ContactTests : GameTest
         // Three landings, the last two at the same x as the one before: a streak of 1 earns perfectScore[0].
         Assert.Equal(3 + ConfigData.tollGateModes[0].tollGates[0].perfectScore[0], Game.nowScore);
         Assert.Equal("4", TextOf("Canvas/TextScoreInGame"));
+        // The streak's flash brightens the perfect blocks' emission, then fades it back out.
+        Wait(1);
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        object material = typeof(CubeCtrl).GetField("changeMaterial", flags).GetValue(GameManager.GetSingleton().cubeCtrl);
+        var colors = (System.Collections.Generic.Dictionary<string, Color>)typeof(Material).GetField("colors", flags).GetValue(material);
+        Assert.True(colors["_EmissionColor"].r <= 0.01f);
+    }
+
+    [Fact]
+    public void CastleArrowSpawnersShootOneVolleyAtATimeAndShootAgainWhenSeenAgain()
+    {
+        StartRound(2);
+        ArrowAI spawner = Object.FindObjectOfType<ArrowAI>();
+        // Arrows start at local x -2 and fly on: those still near it were just shot.
+        System.Func<int> justShot = () => spawner.transform.Cast<Transform>().Count(t => t.localPosition.x < -1.5f);
+        WaitUntil(() => justShot() > 0, 3);
+        // The engine's part: the spawner is first drawn, leaves the screen, then comes back.
+        spawner.SendMessage("OnBecameVisible");
+        Wait(0.1f);
+        Assert.Equal(1, justShot());
+        spawner.SendMessage("OnBecameInvisible");
+        Wait(3);
+        spawner.SendMessage("OnBecameVisible");
+        Wait(0.1f);
+        Assert.Equal(1, justShot());
     }
 
     [Fact]

@@ -68,6 +68,16 @@ public class FriendsTests : GameTest
         Assert.Equal("Mountain", TextOf("Canvas/PopupRank/TopList/btnCenter/GameObject"));
         Assert.Equal("Castle", TextOf("Canvas/PopupRank/TopList/btnRight/GameObject"));
         Assert.Equal(2, Find("Canvas/PopupRank/ScrollView/Content").transform.childCount);
+
+        // A board whose answer has not arrived slides in empty, and the switch still works.
+        PopupRank.jsonResult[0] = null;
+        Click("Canvas/PopupRank/TopList/btnRight");
+        Wait(0.5f);
+        Assert.Equal("Castle", TextOf("Canvas/PopupRank/TopList/btnCenter/GameObject"));
+        Assert.Equal(0, Find("Canvas/PopupRank/ScrollView/ContentAnother").transform.childCount);
+        Click("Canvas/PopupRank/TopList/btnRight");
+        Wait(0.5f);
+        Assert.Equal("Island", TextOf("Canvas/PopupRank/TopList/btnCenter/GameObject"));
     }
 
     [Fact]

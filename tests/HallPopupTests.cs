@@ -115,6 +115,25 @@ public class HallPopupTests : GameTest
         Click(content + "theme2");
         Assert.Equal(0, FileData.GetDiamond());
         Assert.True(FileData.hasBuyRole("2"));
+        // A buy-type character from the unlock dialog.
+        FileData.AddDiamond(50);
+        UIManagerMain.GetSingleton().popupUnlock.ShowView(ConfigData.characters[2], 3);
+        Wait(0.5f);
+        Click("Canvas/PopupUnlock/View/BtnBuy");
+        Wait(0.5f);
+        Assert.True(FileData.hasBuyRole("3"));
+        Assert.Equal(0, FileData.GetDiamond());
+        Assert.False(Shown("Canvas/PopupUnlock"));
+
+        // A card shown unlocked, then reused for a stage-unlock character whose stages were never saved.
+        ItemTheme card = Find(content + "_theme2").GetComponent<ItemTheme>();
+        var staged = new Character(new System.Collections.Generic.Dictionary<string, object>
+        {
+            { "clientId", 9 }, { "unlockType", 5 }, { "unlockNum", 1 }, { "gameType", ConfigData.tollGateModes[0].modeType },
+        });
+        Assert.False(card.SetShow(staged, 0));
+        Assert.True(card.SetShow(ConfigData.characters[1], 0));
+
         Click(content + "_theme2");
         Click("Canvas/PopupTheme/Title/BtnBack");
         Wait(0.5f);

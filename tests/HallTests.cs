@@ -25,6 +25,16 @@ public class HallTests : GameTest
         UIManagerMain.GetSingleton().mainHall.UpdateMaxScore();
         Assert.Equal("7", TextOf("Canvas/TextMax"));
 
+        MainHall hall = UIManagerMain.GetSingleton().mainHall;
+        hall.HideAnim();
+        hall.StartCoroutine(hall.uiAnim(new List<Transform> { Find("Canvas/BottomMenu/BtnMail").transform }));
+        Wait(1);
+        Assert.Equal(Vector3.one, Find("Canvas/BottomMenu/BtnMail").transform.localScale);
+        Click("Canvas/BottomMenu/BtnMail");
+        Wait(0.5f);
+        Click("Canvas/PopupMail/Title/BtnBack");
+        Wait(0.5f);
+
         Assert.False(Shown("Canvas/BtnLogout"));
         Click("Canvas/BtnHead");
         Wait(0.5f);

@@ -86,6 +86,7 @@ public class MoreJobsTests : GameTest
         rebirth.ShowView();
         Wait(10);
         Assert.False(Game.isStartGame);
+        Assert.False(Shown("Canvas/PopupRebirth"));
     }
 
     [Fact]
@@ -126,5 +127,8 @@ public class MoreJobsTests : GameTest
         Assert.Equal("level_no", card.GetComponent<UnityEngine.UI.Image>().sprite.name);
         card.GetComponent<ItemCastle>().SetShow(ConfigData.castleModes[0].castles[0], 1, 0, 0);
         Assert.Equal("level_yes", card.GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Click("CastleMode/ScrollView/Content/Castle 1");
+        Assert.Equal(0, FileData.GetSelectTheme());
+        Assert.Equal(0, Game.gameType);
     }
 }

@@ -11,7 +11,13 @@ public class RoundTests : GameTest
     {
         ToHallWithMode(card);
         Assert.Equal(mode, FileData.GetSelectTheme());
+        // Containers away from the world's origin, as a screen canvas is.
+        Find("Canvas").transform.position = new Vector3(375, 667, 0);
+        Find("CubeContent").transform.position = new Vector3(0, 1, 0);
+        Transform effect = Find("Canvas/EnergyEffect").transform;
+        Vector3 effectStart = effect.localPosition;
         PlayRound();
+        Assert.Equal(effectStart, effect.localPosition);
         Assert.Equal(9, FileData.GetEnergy());
         Assert.False(Shown("Canvas/BtnStart"));
         Assert.True(Game.isStartGame);
@@ -23,11 +29,24 @@ public class RoundTests : GameTest
             float x = cube.position.x;
             Frame();
             Assert.NotEqual(x, cube.position.x);
+            // Blocks from either side slide at their own level: 0.7 a level, offset 0.35.
+            for (int i = 0; i < floors.childCount; i++)
+                Assert.Equal(i * 0.7f + 0.35f, floors.GetChild(i).localPosition.y, 3);
         }
         float y = Character.position.y;
         Engine.Tap();
         Wait(0.1f);
         Assert.True(Character.position.y > y);
+    }
+
+    [Fact]
+    public void ARoundStartedWhileOneRunsEndsItAndStillMakesBlocks()
+    {
+        StartRound(1);
+        GameManager.GetSingleton().StartGame();
+        Wait(2);
+        Assert.True(Game.isStartGame);
+        Assert.True(Find("CubeContent").transform.childCount > 0);
     }
 
     [Fact]

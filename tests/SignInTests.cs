@@ -18,6 +18,7 @@ public class SignInTests : GameTest
         Assert.Equal(Server.Players[Global.account].Uid, Global.uid);
         Assert.False(Shown("Canvas/PopupLogin"));
         Assert.Equal(notice, Shown("Canvas/PopupLoginNotice"));
+        Assert.Contains("SDKHasLogin(" + Global.account + ", " + platform + ")", Sdk.Calls);
     }
 
     [Fact]

@@ -53,7 +53,7 @@ public class SdkActivity
     public void SDKFacebookLogin() { Log("SDKFacebookLogin()"); Answer("SDKCallbackSignIn", Social("Facebook")); }
     public void SDKTwitterLogin() { Log("SDKTwitterLogin()"); Answer("SDKCallbackSignIn", Social("Twitter")); }
     public void SDKBind(string userId) { Log("SDKBind(" + userId + ")"); Answer("SDKCallbackBind", Social("Facebook")); }
-    public void SDKHasLogin() { Log("SDKHasLogin()"); }
+    public void SDKHasLogin(string id, string platform) { Log("SDKHasLogin(" + id + ", " + platform + ")"); }
     public string SDKGetMacAddress() { return DeviceId; }
     public string SDKVersion() { return "1.0.0"; }
 

@@ -126,6 +126,7 @@ namespace UnityEngine
             error = r.error;
         }
         public override bool keepWaiting { get { return false; } }
+        public void Dispose() { }
         public bool isDone { get { return true; } }
         public float progress { get { return 1f; } }
         public string error { get; }
