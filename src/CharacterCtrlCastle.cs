@@ -302,7 +302,7 @@ public class CharacterCtrlCastle : MonoBehaviour,ICharacterCtrl
                 newCube.GetChild(i).gameObject.SetActive(false);
             }
         }
-        // Sets the Euler angles to (0, 1, 0), a 1-degree yaw.
+        // The character stands unturned on the floor.
         characterRigidbody.transform.eulerAngles = Vector3.zero;
         characterRigidbody.transform.position = newCube.position + Vector3.up * 0.06f;
         characterRigidbody.transform.SetParent(newCube);

@@ -146,7 +146,8 @@ public class Game : MonoBehaviour
         // hitTime is set when the round stops; the spawn loop turns it into lessTime so the spawn
         // rhythm pauses across a revive.
         hitTime = Time.time;
-        // Set here so the spawn loops block in their WaitWhile until RetryGame clears it.
+        // Set here so the spawn loops block in their WaitWhile until RetryGame or the next
+        // StartGame clears it.
         cubeWait = true;
         isStartGame = false;
         GameManager.GetSingleton().iCharaterCtrl.EndJump();                     //角色停止跳跃
