@@ -63,8 +63,8 @@ public class CameraCtrl : MonoBehaviour {
 
     public void MoveToEndPosCastle(int score, Action callback) {
         var time = Mathf.Clamp(score * 0.3f+2f, 0, 4f);
-        var distans = -4.5f - score * 0.9f;
-        var vs = new Vector3(0, 2 + score * 1.5f, Mathf.Clamp(distans, -10f, -9f));
+        var distance = -4.5f - score * 0.9f;
+        var vs = new Vector3(0, 2 + score * 1.5f, Mathf.Clamp(distance, -10f, -9f));
         transform.DOMove(vs, time).OnComplete(() => { if (callback != null) callback(); });
     }
 

@@ -59,17 +59,17 @@ public class CharacterCtrl : MonoBehaviour {
         o.transform.localPosition = Vector3.zero;
         o.transform.rotation = Quaternion.Euler(Vector3.zero);
         // Themes 1 and 2 use the cube controller and theme 0 the castle one. Other themes leave
-        // iCharaterCtrl as it was.
+        // iCharacterCtrl as it was.
         if (selectTheme == 2 || selectTheme == 1) {
             characterContent.GetComponent<CharacterCtrlCube>().enabled = true;
             characterContent.GetComponent<CharacterCtrlCastle>().enabled = false;
-            GameManager.GetSingleton().iCharaterCtrl = characterContent.GetComponent<CharacterCtrlCube>();
+            GameManager.GetSingleton().iCharacterCtrl = characterContent.GetComponent<CharacterCtrlCube>();
         } else if (selectTheme == 0) {
             characterContent.GetComponent<CharacterCtrlCube>().enabled = false;
             characterContent.GetComponent<CharacterCtrlCastle>().enabled = true;
-            GameManager.GetSingleton().iCharaterCtrl = characterContent.GetComponent<CharacterCtrlCastle>();
+            GameManager.GetSingleton().iCharacterCtrl = characterContent.GetComponent<CharacterCtrlCastle>();
         }
-        GameManager.GetSingleton().iCharaterCtrl.SetAnim(characterContent.GetChild(0).GetChild(0).GetComponent<Animator>());
+        GameManager.GetSingleton().iCharacterCtrl.SetAnim(characterContent.GetChild(0).GetChild(0).GetComponent<Animator>());
         t = null;
     }
 }

@@ -104,16 +104,16 @@ public class CharacterCtrlCastle : MonoBehaviour,ICharacterCtrl
         }
         // Each jump state is scaled so its clip lasts as long as the matching jump phase. For
         // example, a 1 s clip with jumpUpTime 0.25 plays at speed 4.
-        AnimatorStateInfo squanniuState = anim.GetCurrentAnimatorStateInfo(0);
-        if (squanniuState.IsName("jumpUp") || squanniuState.IsName("JumpUp"))
+        AnimatorStateInfo stateInfo = anim.GetCurrentAnimatorStateInfo(0);
+        if (stateInfo.IsName("jumpUp") || stateInfo.IsName("JumpUp"))
         {
-            anim.speed = squanniuState.length / jumpUpTime;
-        }else if(squanniuState.IsName("jumpDown") || squanniuState.IsName("JumpDown"))
+            anim.speed = stateInfo.length / jumpUpTime;
+        }else if(stateInfo.IsName("jumpDown") || stateInfo.IsName("JumpDown"))
         {
-            anim.speed = squanniuState.length / jumpDownTime;
-        }else if(squanniuState.IsName("jumpStay") || squanniuState.IsName("JumpStay"))
+            anim.speed = stateInfo.length / jumpDownTime;
+        }else if(stateInfo.IsName("jumpStay") || stateInfo.IsName("JumpStay"))
         {
-            anim.speed = squanniuState.length / jumpStayTime;
+            anim.speed = stateInfo.length / jumpStayTime;
         }else
         {
             anim.speed = 1;
@@ -266,7 +266,7 @@ public class CharacterCtrlCastle : MonoBehaviour,ICharacterCtrl
         }
     }
 
-    public void ShowPerfactParticle()
+    public void ShowPerfectParticle()
     {
         particle1.Play();
         particle2.Play();

@@ -67,7 +67,7 @@ public class CharacterCtrlCube : MonoBehaviour,ICharacterCtrl
     /// Runs the action and then starts a jump only when a jump is allowed and none is running;
     /// otherwise the action is not run.
     /// </summary>
-    public void GuaJump(System.Action action)
+    public void TryJump(System.Action action)
     {
         if(canJump == true)
         {
@@ -108,16 +108,16 @@ public class CharacterCtrlCube : MonoBehaviour,ICharacterCtrl
         {
             anim = transform.GetChild(0).GetChild(0).GetComponent<Animator>();
         }
-        AnimatorStateInfo squanniuState = anim.GetCurrentAnimatorStateInfo(0);
-        if (squanniuState.IsName("jumpUp") || squanniuState.IsName("JumpUp"))
+        AnimatorStateInfo stateInfo = anim.GetCurrentAnimatorStateInfo(0);
+        if (stateInfo.IsName("jumpUp") || stateInfo.IsName("JumpUp"))
         {
-            anim.speed = squanniuState.length / jumpUpTime;
-        }else if(squanniuState.IsName("jumpDown") || squanniuState.IsName("JumpDown"))
+            anim.speed = stateInfo.length / jumpUpTime;
+        }else if(stateInfo.IsName("jumpDown") || stateInfo.IsName("JumpDown"))
         {
-            anim.speed = squanniuState.length / jumpDownTime;
-        }else if(squanniuState.IsName("jumpStay") || squanniuState.IsName("JumpStay"))
+            anim.speed = stateInfo.length / jumpDownTime;
+        }else if(stateInfo.IsName("jumpStay") || stateInfo.IsName("JumpStay"))
         {
-            anim.speed = squanniuState.length / jumpStayTime;
+            anim.speed = stateInfo.length / jumpStayTime;
         }else
         {
             anim.speed = 1;
@@ -270,10 +270,10 @@ public class CharacterCtrlCube : MonoBehaviour,ICharacterCtrl
                                     Vector3 vec1 = new Vector3(collision.transform.position.x, collision.transform.position.y + 0.35f, collision.transform.position.z);
                                     particle1.transform.position = vec1;
                                     particle2.transform.position = vec1;
-                                    GameManager.GetSingleton().cubeCtrl.SetPerfactCube(collision.gameObject);
-                                    GameManager.GetSingleton().cubeCtrl.ShowPerfactColor();
+                                    GameManager.GetSingleton().cubeCtrl.SetPerfectCube(collision.gameObject);
+                                    GameManager.GetSingleton().cubeCtrl.ShowPerfectColor();
                                 }else{
-                                    GameManager.GetSingleton().cubeCtrl.ClearPerfactCube();
+                                    GameManager.GetSingleton().cubeCtrl.ClearPerfectCube();
                                 }
                             }else
                             {
@@ -309,7 +309,7 @@ public class CharacterCtrlCube : MonoBehaviour,ICharacterCtrl
         }
     }
 
-    public void ShowPerfactParticle()
+    public void ShowPerfectParticle()
     {
         particle1.Play();
         particle2.Play();

@@ -17,53 +17,53 @@ public class ConfigData
     public static Theme[] themes;
     //角色配置
     public static Character[] characters;
-    public static LanguageText lanaguage;
+    public static LanguageText language;
     public static bool initShowWinAnim;
     //初始化所有配置
     public static void Init(Dictionary<string,object> args){
         gordCount = int.Parse(args["gordCount"].ToString());
         normalMode = new NormalMode(args["normalMode"] as Dictionary<string, object>);
         #region 
-        List<object> list = args["tollGateMode"] as List<object>;
-        tollGateModes = new TollGateMode[list.Count];
-        for (int i = 0; i < list.Count; i++)
+        List<object> tollGateModeList = args["tollGateMode"] as List<object>;
+        tollGateModes = new TollGateMode[tollGateModeList.Count];
+        for (int i = 0; i < tollGateModeList.Count; i++)
         {            
-            tollGateModes[i] = new TollGateMode(list[i] as Dictionary<string, object>);
+            tollGateModes[i] = new TollGateMode(tollGateModeList[i] as Dictionary<string, object>);
         }
         #endregion
         #region
-        List<object> list1 = args["castleMode"] as List<object>;
-        castleModes = new CastleMode[list1.Count];
-        for (int i = 0; i < list1.Count; i++)
+        List<object> castleModeList = args["castleMode"] as List<object>;
+        castleModes = new CastleMode[castleModeList.Count];
+        for (int i = 0; i < castleModeList.Count; i++)
         {
-            castleModes[i] = new CastleMode(list1[i] as Dictionary<string, object>);
+            castleModes[i] = new CastleMode(castleModeList[i] as Dictionary<string, object>);
         }
         #endregion
         #region 
-        List<object> list2 = args["theme"] as List<object>;
-        themes = new Theme[list2.Count];
-        for (int i = 0; i < list2.Count; i++)
+        List<object> themeList = args["theme"] as List<object>;
+        themes = new Theme[themeList.Count];
+        for (int i = 0; i < themeList.Count; i++)
         {
-            themes[i] = new Theme(list2[i] as Dictionary<string, object>);
+            themes[i] = new Theme(themeList[i] as Dictionary<string, object>);
         }
         #endregion
         #region 
-        List<object> list3 = args["character"] as List<object>;
-        characters = new Character[list3.Count];
-        for (int i = 0; i < list3.Count; i++)
+        List<object> characterList = args["character"] as List<object>;
+        characters = new Character[characterList.Count];
+        for (int i = 0; i < characterList.Count; i++)
         {
-            characters[i] = new Character(list3[i] as Dictionary<string, object>);
+            characters[i] = new Character(characterList[i] as Dictionary<string, object>);
         }
         #endregion
         #region 
         ManagerDebug.Log("当前设备语言 : "+Application.systemLanguage);
         if (Application.systemLanguage == SystemLanguage.Arabic)
         {
-            lanaguage = new LanguageText(args["languageArabic"] as Dictionary<string, object>,true);
+            language = new LanguageText(args["languageArabic"] as Dictionary<string, object>,true);
         }
         else
         {
-            lanaguage = new LanguageText(args["languageText"] as Dictionary<string, object>, false);
+            language = new LanguageText(args["languageText"] as Dictionary<string, object>, false);
         }
         #endregion
     }

@@ -98,14 +98,14 @@ public class CubeCtrl : MonoBehaviour
         }
     }
 
-    public void SetPerfactCube(GameObject cube)
+    public void SetPerfectCube(GameObject cube)
     {
         perfectList.Add(cube);
         Transform child = cube.transform.Find("Obj");
         child.GetComponent<MeshRenderer>().material = changeMaterial;
     }
 
-    public void ClearPerfactCube()
+    public void ClearPerfectCube()
     {
         // The streak length is the list size minus one, since the first cube in the list is the
         // one the streak starts from. A new best is stored.
@@ -121,19 +121,19 @@ public class CubeCtrl : MonoBehaviour
         perfectList.Clear();
     }
 
-    public void ShowPerfactColor()
+    public void ShowPerfectColor()
     {
         // The first perfect landing only starts the list; the bonus needs at least two entries.
         if(perfectList.Count <= 1)
         {
             return;
         }
-        GameManager.GetSingleton().iCharaterCtrl.ShowPerfactParticle();
+        GameManager.GetSingleton().iCharacterCtrl.ShowPerfectParticle();
         if(colorCoroutine != null)
         {
             StopCoroutine(colorCoroutine);
         }
-        colorCoroutine =  StartCoroutine(PerfactColorAnim());
+        colorCoroutine =  StartCoroutine(PerfectColorAnim());
 
         Object obj = Resources.Load("Component/AddScore");
         GameObject add = Instantiate(obj) as GameObject;
@@ -163,7 +163,7 @@ public class CubeCtrl : MonoBehaviour
         PlayerPrefs.SetInt("perfectJumpCount", PlayerPrefs.GetInt("perfectJumpCount") + 1);
     }
 
-    private IEnumerator PerfactColorAnim()
+    private IEnumerator PerfectColorAnim()
     {
         Color color = Color.black;
         Color startColor = Color.black;

@@ -57,7 +57,7 @@ public class DiamondObj : MonoBehaviour {
         this.rangeMax = rangeMax;
         this.firstDirection = firstDirection;
         diamondPos = UnityEngine.Random.Range(rangeMin, rangeMax);
-        float temp = 0;
+        float posX = 0;
 		//主题1:钻石在1象限或者2象限 当钻石在0象限时x坐标为负数
 		if (FileData.GetSelectTheme () == 1) 
 		{
@@ -66,10 +66,10 @@ public class DiamondObj : MonoBehaviour {
 			if ((firstDirection == 0 &&diamondPos%2 ==0)
 				|| (firstDirection == 1 && diamondPos % 2 == 1)) 
 			{
-				temp = UnityEngine.Random.Range (-2f, -0.5f);
+				posX = UnityEngine.Random.Range (-2f, -0.5f);
 			} else 
 			{
-				temp = UnityEngine.Random.Range (0.5f, 2f);
+				posX = UnityEngine.Random.Range (0.5f, 2f);
 			}
 		}
         // Steps are 0.7 apart with the bottom step centred at 0.35, e.g. step 4 on height 0 gives
@@ -77,6 +77,6 @@ public class DiamondObj : MonoBehaviour {
         this.orgHeight = orgHeight + diamondPos * 0.7f + 0.35f;
         ManagerDebug.Log("钻石高度 : " + this.orgHeight);
         //图片中 底层台阶中心点的y值:0.35 往上走，两层之间高度 0.35+0.35
-        transform.position = new Vector3(temp, this.orgHeight, 0);
+        transform.position = new Vector3(posX, this.orgHeight, 0);
     }
 }

@@ -25,7 +25,7 @@ public class EnergyCtrl : MonoBehaviour
 
 	private int rewardCD = 600;						//每600秒得到一点体力
 
-	private bool energyUnLimint =false;				//无限体力模式标识
+	private bool energyUnlimit =false;				//无限体力模式标识
 	private string showTime = string.Empty; 		//最终显示的 体力倒计时值
 	private Transform unlimitSign;					// 体力无限 标志
 
@@ -115,8 +115,8 @@ public class EnergyCtrl : MonoBehaviour
 			long timeConsume = now - lastTime;							// 体力消耗了 数值为 now - lastTime
 
 			// Seconds left until the next point, e.g. 130 s elapsed leaves 470, shown as 7:50.
-			int timeless = rewardCD - ((int)timeConsume); 				// 减去 体力消耗 
-			showTime = "  " + timeless / 60 + ":" + timeless % 60;		// 赋值消耗后 剩余时间
+			int timeLeft = rewardCD - ((int)timeConsume); 				// 减去 体力消耗 
+			showTime = "  " + timeLeft / 60 + ":" + timeLeft % 60;		// 赋值消耗后 剩余时间
 		}
 		refreshTimeUI ();
 

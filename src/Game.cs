@@ -130,10 +130,10 @@ public class Game : MonoBehaviour
     {
         // Each revive gets the next price in the list, and the last price repeats once the list
         // runs out.
-        if (reviveIndex < ConfigData.lanaguage.revivePrice.Length)
-            return ConfigData.lanaguage.revivePrice[reviveIndex];
+        if (reviveIndex < ConfigData.language.revivePrice.Length)
+            return ConfigData.language.revivePrice[reviveIndex];
         else
-            return ConfigData.lanaguage.revivePrice[ConfigData.lanaguage.revivePrice.Length - 1];
+            return ConfigData.language.revivePrice[ConfigData.language.revivePrice.Length - 1];
     }
     //到这里为止 都是游戏过程中操作
     //--------------------------------------------------
@@ -150,7 +150,7 @@ public class Game : MonoBehaviour
         // StartGame clears it.
         cubeWait = true;
         isStartGame = false;
-        GameManager.GetSingleton().iCharaterCtrl.EndJump();                     //角色停止跳跃
+        GameManager.GetSingleton().iCharacterCtrl.EndJump();                     //角色停止跳跃
         GameManager.GetSingleton().lineCtrl.ShowEnd();                          //显示亏损值的显示
         //历史最高记录
         if (FileData.GetScore(FileData.GetSelectTheme()) < nowScore)      //刷新历史最高记录
@@ -189,7 +189,7 @@ public class Game : MonoBehaviour
         cubesCount++;
         cubeWait = false;
         isStartGame = true;
-        GameManager.GetSingleton().iCharaterCtrl.ReStartJump();                 //继续开始主角跳跃
+        GameManager.GetSingleton().iCharacterCtrl.ReStartJump();                 //继续开始主角跳跃
         GameManager.GetSingleton().cubeCtrl.RestartAllCube();                   //立柱、角色动画
         //更新分数
         UIManagerMain.GetSingleton().mainHall.UpdateScore(nowScore);
@@ -200,7 +200,7 @@ public class Game : MonoBehaviour
         // gameCtrl must be non-null here, which holds only after StartGame has run.
         StopCoroutine(gameCtrl);
         isStartGame = false;
-        GameManager.GetSingleton().iCharaterCtrl.EndJump();                     //角色停止跳跃
+        GameManager.GetSingleton().iCharacterCtrl.EndJump();                     //角色停止跳跃
         GameManager.GetSingleton().cameraCtrl.MoveToWinPos(cubesCount, () =>
         {
             UpdateScore(true);
@@ -215,7 +215,7 @@ public class Game : MonoBehaviour
         DiamondCtrl.InitDiamond();                                              //初始化钻石的位置
         GameManager.GetSingleton().cameraCtrl.StartGameAnim();                  //开始游戏镜头动画
         yield return new WaitForSeconds(0.8f);                                  //屏幕显示绘制出来后开始
-        GameManager.GetSingleton().iCharaterCtrl.StartJump(1, ConfigData.normalMode.jumpHigh, ConfigData.normalMode.jumpUpTime, ConfigData.normalMode.jumpStayTime, ConfigData.normalMode.jumpDownTime);   //角色开始跳跃
+        GameManager.GetSingleton().iCharacterCtrl.StartJump(1, ConfigData.normalMode.jumpHigh, ConfigData.normalMode.jumpUpTime, ConfigData.normalMode.jumpStayTime, ConfigData.normalMode.jumpDownTime);   //角色开始跳跃
         GameManager.GetSingleton().cubeCtrl.LoadTheme(1);                       //按照场景显示方块样式
         int modelCount = 0;
         int cubeCount = 0;
@@ -355,7 +355,7 @@ public class Game : MonoBehaviour
         GameManager.GetSingleton().cameraCtrl.StartGameAnim();              //开始游戏镜头动画
         yield return new WaitForSeconds(0.8f);                              //屏幕显示绘制出来后开始
         TollGate config = ConfigData.tollGateModes[0].tollGates[0];
-        GameManager.GetSingleton().iCharaterCtrl.StartJump(2, config.jumpHigh, config.jumpUpTime, config.jumpStayTime, config.jumpDownTime);                 //角色开始跳跃
+        GameManager.GetSingleton().iCharacterCtrl.StartJump(2, config.jumpHigh, config.jumpUpTime, config.jumpStayTime, config.jumpDownTime);                 //角色开始跳跃
         GameManager.GetSingleton().cubeCtrl.LoadTheme(2);                   //按照场景显示方块样式
         int cubeCount = 0;
         float lastMoveTime = 0;
@@ -428,7 +428,7 @@ public class Game : MonoBehaviour
         GameManager.GetSingleton().cameraCtrl.StartGameAnimCastle();              //开始游戏镜头动画
         yield return new WaitForSeconds(0.8f);                              //屏幕显示绘制出来后开始
         Castle conf = ConfigData.castleModes[0].castles[0];                                       //调用0号castle
-        GameManager.GetSingleton().iCharaterCtrl.StartJump(0, conf.jumpHeight, conf.jumpUpTime, conf.jumpStayTime, conf.jumpDownTime);                 //角色开始跳跃
+        GameManager.GetSingleton().iCharacterCtrl.StartJump(0, conf.jumpHeight, conf.jumpUpTime, conf.jumpStayTime, conf.jumpDownTime);                 //角色开始跳跃
         CreateCastleFloor();
         yield return null;
     }

@@ -12,7 +12,7 @@ public class GameManager : MonoBehaviour
     public CubeCtrl cubeCtrl;
     public CastleFloorCtrl castleFloorCtrl;
     public CharacterCtrl characterCtrl;
-    public ICharacterCtrl iCharaterCtrl;
+    public ICharacterCtrl iCharacterCtrl;
     public ShopCtrl shopCtrl;                    //金币
     public EnergyCtrl energyCtrl;                //体力
 
@@ -118,7 +118,7 @@ public class GameManager : MonoBehaviour
         //物体皮肤控制
         if (ConfigData.initShowWinAnim)
         {
-            GetSingleton().iCharaterCtrl.PlayWinAnim();
+            GetSingleton().iCharacterCtrl.PlayWinAnim();
             ConfigData.initShowWinAnim = false;
         }
         UIManagerMain.GetSingleton().mainHall.UpdateMaxScore();
@@ -162,7 +162,7 @@ public class GameManager : MonoBehaviour
                 // callback, and data is saved before Application.Quit.
                 UIManagerMain.GetSingleton().CloseLastOpenPopup(()=>
                 {
-                    PopupCommon.GetSingleton().ShowView(ConfigData.lanaguage.endGame, true, ()=> {
+                    PopupCommon.GetSingleton().ShowView(ConfigData.language.endGame, true, ()=> {
                         FileData.SaveGameData();
                         Application.Quit();
                     }, false, true, false);

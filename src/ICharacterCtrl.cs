@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// What GameManager.iCharaterCtrl is called with: the character controller of the selected mode.
+/// What GameManager.iCharacterCtrl is called with: the character controller of the selected mode.
 /// </summary>
 public interface ICharacterCtrl
 {
@@ -9,7 +9,7 @@ public interface ICharacterCtrl
     void StartJump(int gameType, float jumpHigh, float jumpUpTime, float jumpStayTime, float jumpDownTime);
     void EndJump();
     void ReStartJump();
-    void ShowPerfactParticle();
+    void ShowPerfectParticle();
     void PlayWinAnim();
     void SetCharacterRightPosition();
 }

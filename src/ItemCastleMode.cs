@@ -20,21 +20,21 @@ public class ItemCastleMode : MonoBehaviour
         this.config = config;
         labelName.text = config.name;
         Object obj = Resources.Load("Component/ItemCastle");
-        int num = 0;
+        int count = 0;
         string[] scoreArray = score.Split('|');
-        int[] array = new int[config.castles.Length];
+        int[] states = new int[config.castles.Length];
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < states.Length; i++)
         {
             if (i < scoreArray.Length)
             {
-                array[i] = int.Parse(scoreArray[i]);
+                states[i] = int.Parse(scoreArray[i]);
             }
             else
             {
-                array[i] = (0);
+                states[i] = 0;
             }
-            sb.Append(array[i]+"|");
+            sb.Append(states[i]+"|");
         }
         sb.Remove(sb.Length - 1, 1);
         PlayerPrefs.SetString(config.name + "Score", sb.ToString());
@@ -44,14 +44,14 @@ public class ItemCastleMode : MonoBehaviour
             go.name = config.castles[i].name;
             go.transform.SetParent(content);
             go.transform.localScale = Vector3.one;
-            ItemCastle itemTollGate = go.GetComponent<ItemCastle>();
-            itemTollGate.SetShow(config.castles[i],array[i], config.modeType,i);
-            if (array[i] == 1)
+            ItemCastle itemCastle = go.GetComponent<ItemCastle>();
+            itemCastle.SetShow(config.castles[i],states[i], config.modeType,i);
+            if (states[i] == 1)
             {
-                num++;
+                count++;
             }
         }
-        labelUnlockCount.text = num + "/" + config.castles.Length;
+        labelUnlockCount.text = count + "/" + config.castles.Length;
         obj = null;
     }
 }

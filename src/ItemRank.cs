@@ -21,7 +21,7 @@ public class ItemRank : MonoBehaviour
     Button btnSend;
     Button btnReceive;
     Text timeCount;
-    Sprite spriteSendEnable, spriteSendDisenable;
+    Sprite spriteSendEnable, spriteSendDisable;
     float countTime;
     /// <summary>
     /// Send cooldown in seconds: 3600 * 20 = 72000, i.e. 20 hours between sends to the same player.
@@ -40,7 +40,7 @@ public class ItemRank : MonoBehaviour
         btnSend.onClick.AddListener(OnSendClick);
         timeCount = btnSend.transform.GetChild(0).GetComponent<Text>();
         spriteSendEnable = Resources.Load<Sprite>("UI/send");
-        spriteSendDisenable = Resources.Load<Sprite>("UI/send1");
+        spriteSendDisable = Resources.Load<Sprite>("UI/send1");
         btnReceive = transform.Find("btnReceive").GetComponent<Button>();
         btnReceive.onClick.AddListener(OnReceiveClick);
     }
@@ -54,14 +54,14 @@ public class ItemRank : MonoBehaviour
             // Shows "h:mm" while at least a minute remains, else two-digit seconds; e.g. 3725 s
             // gives "1:02", 7 s gives "07".
             int hour = (int)countTime / 3600;
-            int minue = ((int)countTime % 3600) / 60;
-            if (hour == 0 && minue == 0)
+            int minute = ((int)countTime % 3600) / 60;
+            if (hour == 0 && minute == 0)
             {
                 timeCount.text = countTime < 10 ? "0" + (int)countTime : "" + (int)countTime;
             }
             else
             {
-                timeCount.text = hour + ":" + (minue < 10 ? "0" + minue : "" + minue);
+                timeCount.text = hour + ":" + (minute < 10 ? "0" + minute : "" + minute);
             }
             countTime -= Time.deltaTime;
             // Once the cooldown ends, the stored timestamp is dropped so ShowTimeCount hides the
@@ -173,7 +173,7 @@ public class ItemRank : MonoBehaviour
             }
             else
             {
-                btnSend.GetComponent<Image>().sprite = spriteSendDisenable;
+                btnSend.GetComponent<Image>().sprite = spriteSendDisable;
             }
             // The label is shown even when expired; Update then sees countTime < 0 on its next
             // frame and clears the key.

@@ -197,8 +197,8 @@ public class ItemTheme : MonoBehaviour
 
     private void InitLanguage()
     {
-        textInUse.text = ConfigData.lanaguage.wordInUse;
-        textDesc.text = ConfigData.lanaguage.wordComing;
-        textBuy.text = ConfigData.lanaguage.unlockBuyBtn;
+        textInUse.text = ConfigData.language.wordInUse;
+        textDesc.text = ConfigData.language.wordComing;
+        textBuy.text = ConfigData.language.unlockBuyBtn;
     }
 }

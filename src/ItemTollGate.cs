@@ -77,8 +77,8 @@ public class ItemTollGate : MonoBehaviour
     }
     private void InitLanguage()
     {
-        textWeekBest.text = ConfigData.lanaguage.wordWeekBest;
-        textHistoryBest.text = ConfigData.lanaguage.wordHistoryBest;
-        textInUse.text = ConfigData.lanaguage.wordInUse;
+        textWeekBest.text = ConfigData.language.wordWeekBest;
+        textHistoryBest.text = ConfigData.language.wordHistoryBest;
+        textInUse.text = ConfigData.language.wordInUse;
     }
 }

@@ -14,7 +14,7 @@ using System.Collections.Generic;
 		public string exitBtn;
 		public string topBtn;
 
-		public string themTitle;
+		public string themeTitle;
 
 		public string unlockText0;
 		public string unlockText1;
@@ -55,7 +55,7 @@ using System.Collections.Generic;
 
 		public string wordWeekBest;
 		public string wordHistoryBest;
-		public string wordScroeWillBeReseted;
+		public string wordScoreWillBeReset;
 
 		public string wordRanking;
 		public string wordVisitor;
@@ -78,7 +78,7 @@ using System.Collections.Generic;
 		public string wordOk;
 		public string wordFailedToTry;
 		public string wordAccountHasAlreadyExisted;
-		public string wordAccouontBindingFailed;
+		public string wordAccountBindingFailed;
 
 		public string wordBtnRevive;
 		public string wordBtnReviveAds;
@@ -144,9 +144,9 @@ using System.Collections.Generic;
 			exitBtn = args["exitBtn"].ToString();
 			topBtn = args["topBtn"].ToString();
 
-			// JSON keys do not always match field names (themeTitle, diamondToEnergy,
-			// scorewiibereseted). A key renamed in the data must be renamed here too.
-			themTitle = args["themeTitle"].ToString();
+			// JSON keys do not always match field names (diamondToEnergy, scorewiibereseted). A key
+			// renamed in the data must be renamed here too.
+			themeTitle = args["themeTitle"].ToString();
 
 			unlockText0 = args["unlockText0"].ToString();
 			unlockText1 = args["unlockText1"].ToString();
@@ -178,13 +178,13 @@ using System.Collections.Generic;
 			buyEnergy = System.Text.RegularExpressions.Regex.Replace(args["buyEnergy"].ToString(), "00|11", m => m.Value == "00" ? energyPrice.ToString() : buyEnergyCount.ToString());
 
 			// Read from _args, not args, because the copy loop turned the list into its ToString
-			// form. A value that is not a List<object> leaves assignTollGates null, and Count then
+			// form. A value that is not a List<object> leaves revivePrices null, and Count then
 			// throws.
-			List<object> assignTollGates = _args["revive"] as List<object>;
-			revivePrice = new int[assignTollGates.Count];
-			for (int i = 0; i < assignTollGates.Count; i++)
+			List<object> revivePrices = _args["revive"] as List<object>;
+			revivePrice = new int[revivePrices.Count];
+			for (int i = 0; i < revivePrices.Count; i++)
 			{
-				revivePrice[i] = int.Parse(assignTollGates[i].ToString());
+				revivePrice[i] = int.Parse(revivePrices[i].ToString());
 			}
 
 			wordRole = args["Role"].ToString();
@@ -199,7 +199,7 @@ using System.Collections.Generic;
 
 			wordWeekBest = args["weekbest"].ToString();
 			wordHistoryBest = args["historybest"].ToString();
-			wordScroeWillBeReseted = args["scorewiibereseted"].ToString();
+			wordScoreWillBeReset = args["scorewiibereseted"].ToString();
 
 			wordRanking = args["ranking"].ToString();
 			wordVisitor = args["visitor"].ToString();
@@ -223,7 +223,7 @@ using System.Collections.Generic;
 			wordFailedToTry = args["failedtotry"].ToString();
 
 			wordAccountHasAlreadyExisted = args["accountHasAlreadyExisted"].ToString();
-			wordAccouontBindingFailed = args["accountBindingFailed"].ToString();
+			wordAccountBindingFailed = args["accountBindingFailed"].ToString();
 
 			wordBtnRevive = args["btnRevive"].ToString();
 			wordBtnReviveAds = args["btnReviveAds"].ToString();

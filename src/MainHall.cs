@@ -40,7 +40,7 @@ public class MainHall : MonoBehaviour
     private Transform imageEnergyEffect;
     private Transform imageEnergyEffectEnd;
 
-    private GameObject NoTouch;
+    private GameObject noTouch;
     
     
     public Net net;
@@ -56,7 +56,7 @@ public class MainHall : MonoBehaviour
         screenShoot = GameObject.Find("CameraScreenShoot").GetComponent<ScreenShoot>();
 
         imageLogo = transform.Find("ImageLogo").GetComponent<Text>();
-        imageLogo.text = ConfigData.lanaguage.wordGameName;
+        imageLogo.text = ConfigData.language.wordGameName;
 
         btnLogin = transform.Find("BtnLogin").GetComponent<Button>();
 
@@ -95,10 +95,10 @@ public class MainHall : MonoBehaviour
         imageEnergyEffect = transform.Find("EnergyEffect");
         imageEnergyEffectEnd = transform.Find("EnergyEffectEnd");
 
-        NoTouch = transform.Find("NoTouch").gameObject;
+        noTouch = transform.Find("NoTouch").gameObject;
 
-        labelStart.text = ConfigData.lanaguage.startGame;
-        labelLogout.text = ConfigData.lanaguage.exitBtn;
+        labelStart.text = ConfigData.language.startGame;
+        labelLogout.text = ConfigData.language.exitBtn;
 
         // Diamonds are read from saved data here, and are refreshed later only through UpdateGold.
         textDiamond.text = FileData.GetDiamond().ToString();
@@ -177,11 +177,11 @@ public class MainHall : MonoBehaviour
             {
                 MusicController.GetSingleton().SetThemeMusic();
                 //暂时关闭主场景下方按钮
-                NoTouch.SetActive(true);
+                noTouch.SetActive(true);
 
                 //爆炸特效
                 imageEnergyEffect.gameObject.SetActive(true);
-                Vector3 v3 = imageEnergyEffect.transform.localPosition;
+                Vector3 effectStartPos = imageEnergyEffect.transform.localPosition;
                 // Start stays disabled during the 0.5s effect flight, so a second tap cannot spend
                 // another unit of energy.
                 btnStart.interactable = false;
@@ -189,9 +189,9 @@ public class MainHall : MonoBehaviour
                 {
                     imageEnergyEffect.gameObject.SetActive(false);
 
-                    imageEnergyEffect.localPosition = v3;
+                    imageEnergyEffect.localPosition = effectStartPos;
                     // The run starts only after the hide tweens have finished. Blocking input with
-                    // NoTouch is removed as the very last step.
+                    // noTouch is removed as the very last step.
                     HideAnim(delegate ()
                     {
                         //分数
@@ -208,7 +208,7 @@ public class MainHall : MonoBehaviour
                         //开始游戏
                         GameManager.GetSingleton().StartGame();
                         //打开下方按钮
-                        NoTouch.SetActive(false);
+                        noTouch.SetActive(false);
                     });
                 });
             }
@@ -276,7 +276,7 @@ public class MainHall : MonoBehaviour
         // case HideAnim left them at zero.
         InitAnim();
         GameManager.GetSingleton().cameraCtrl.InitAnim(FileData.GetSelectTheme());
-        NoTouch.SetActive(false);
+        noTouch.SetActive(false);
 
         CheckGameModePoint();
         CheckRolePoint();
@@ -536,19 +536,19 @@ public class MainHall : MonoBehaviour
     {
         // The skin dot shows if any character with unlockType "0" has no PlayerPrefs key under its
         // clientId. With an empty character list, the dot stays hidden.
-        bool okId = false;
+        bool hasNewRole = false;
         for (int i = 0; i < ConfigData.characters.Length; i++)
         {
             if (ConfigData.characters[i].unlockType.ToString() == "0")
             {
                 if (!PlayerPrefs.HasKey(ConfigData.characters[i].clientId.ToString()))
                 {
-                    okId = true;
+                    hasNewRole = true;
                     break;
                 }
             }
         }
-        pointRole.SetActive(okId);
+        pointRole.SetActive(hasNewRole);
     }
 
     public void CheckGameModePoint()

@@ -286,7 +286,7 @@ public class Net : MonoBehaviour {
 
     #endregion
 
-    #region BindAcocunt
+    #region BindAccount
 
     public void Bind()
     {
@@ -342,11 +342,11 @@ public class Net : MonoBehaviour {
             }
             else if (dic["errcode"].ToString() == "1")
             {
-                PopupCommon.GetSingleton().ShowView(ConfigData.lanaguage.wordAccountHasAlreadyExisted,false,null,false,true);
+                PopupCommon.GetSingleton().ShowView(ConfigData.language.wordAccountHasAlreadyExisted,false,null,false,true);
             }
             else if (dic["errcode"].ToString() == "2")
             {
-                PopupCommon.GetSingleton().ShowView(ConfigData.lanaguage.wordAccouontBindingFailed, false, null, false, true);
+                PopupCommon.GetSingleton().ShowView(ConfigData.language.wordAccountBindingFailed, false, null, false, true);
             }
         }
     }

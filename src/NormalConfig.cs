@@ -267,11 +267,11 @@ public class TollGate
         jumpUpTime = float.Parse(args["jumpUpTime"].ToString());
         jumpStayTime = float.Parse(args["jumpStayTime"].ToString());
         jumpDownTime = float.Parse(args["jumpDownTime"].ToString());
-        List<object> assignTollGates = args["perfectScore"] as List<object>;
-        perfectScore = new int[assignTollGates.Count];
-        for (int i = 0; i < assignTollGates.Count; i++)
+        List<object> perfectScores = args["perfectScore"] as List<object>;
+        perfectScore = new int[perfectScores.Count];
+        for (int i = 0; i < perfectScores.Count; i++)
         {
-            perfectScore[i] = int.Parse(assignTollGates[i].ToString());
+            perfectScore[i] = int.Parse(perfectScores[i].ToString());
         }
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
-/// Offers two diamond purchases whose prices come from ConfigData.lanaguage. If the balance is too
+/// Offers two diamond purchases whose prices come from ConfigData.language. If the balance is too
 /// low, a confirm dialog opens instead, and confirming it opens the shop while this popup stays
 /// open.
 /// </summary>
@@ -46,23 +46,23 @@ public class PopupBuyEnergy : PopupEvent {
         // The balance is stored as an object and parsed through its text, so it must hold an
         // integer string. The check is strictly less-than, so a balance of exactly the price (10
         // against 10) buys.
-        if (int.Parse(FileData.dicGame[FileData.diamond].ToString()) < ConfigData.lanaguage.energyPrice) {
-            PopupCommon.GetSingleton().ShowView("\n" + ConfigData.lanaguage.buyNoEnoughText, true, delegate {
+        if (int.Parse(FileData.dicGame[FileData.diamond].ToString()) < ConfigData.language.energyPrice) {
+            PopupCommon.GetSingleton().ShowView("\n" + ConfigData.language.buyNoEnoughText, true, delegate {
                 UIManagerMain.GetSingleton().popupShop.ShowShop(true);
             });
             return;
         }
         // Energy is granted before the diamonds are deducted, and nothing checks between the two
         // steps.
-        GameManager.GetSingleton().energyCtrl.AddEnergy(ConfigData.lanaguage.buyEnergyCount);
-        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(-ConfigData.lanaguage.energyPrice, 1);
+        GameManager.GetSingleton().energyCtrl.AddEnergy(ConfigData.language.buyEnergyCount);
+        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(-ConfigData.language.energyPrice, 1);
         HideView();
     }
 
     void OnBuyEnergyUnlimitClick() {
         // 判断是否有足够的钻石
-        if (int.Parse(FileData.dicGame[FileData.diamond].ToString()) < ConfigData.lanaguage.energyPriceUnlimit) {
-            PopupCommon.GetSingleton().ShowView("\n" + ConfigData.lanaguage.buyNoEnoughText, true, delegate {
+        if (int.Parse(FileData.dicGame[FileData.diamond].ToString()) < ConfigData.language.energyPriceUnlimit) {
+            PopupCommon.GetSingleton().ShowView("\n" + ConfigData.language.buyNoEnoughText, true, delegate {
                 UIManagerMain.GetSingleton().popupShop.ShowShop(true);
             });
             return;
@@ -70,7 +70,7 @@ public class PopupBuyEnergy : PopupEvent {
         // Energy is filled first, then the unlimited timer starts.
         GameManager.GetSingleton().energyCtrl.AddEnergyFull();
         GameManager.GetSingleton().energyCtrl.StartEnergyUnlimit();
-        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(-ConfigData.lanaguage.energyPriceUnlimit, 1);
+        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(-ConfigData.language.energyPriceUnlimit, 1);
         HideView();
     }
 
@@ -90,10 +90,10 @@ public class PopupBuyEnergy : PopupEvent {
     #region 方法
     void InitLanguage() {
         // This runs only in Awake, so later changes to prices or language are not shown.
-        textPriceBuyEnergy.text = ConfigData.lanaguage.energyPrice.ToString();
-        textPriceBuyEnergyUnlimit.text = ConfigData.lanaguage.energyPriceUnlimit.ToString();
-        descTwoHours.text = ConfigData.lanaguage.wordTwoHours;
-        textClose.text = ConfigData.lanaguage.commonCancelBtn1;
+        textPriceBuyEnergy.text = ConfigData.language.energyPrice.ToString();
+        textPriceBuyEnergyUnlimit.text = ConfigData.language.energyPriceUnlimit.ToString();
+        descTwoHours.text = ConfigData.language.wordTwoHours;
+        textClose.text = ConfigData.language.commonCancelBtn1;
     }
     #endregion
 }

@@ -78,7 +78,7 @@ public class PopupCommon : BasePopup {
     /// Button labels are set only here, not in Awake.
     /// </summary>
     public void SetBtnText() {
-        textBtn1.text = ConfigData.lanaguage.commonSureBtn;
-        textBtn2.text = ConfigData.lanaguage.commonCancelBtn;
+        textBtn1.text = ConfigData.language.commonSureBtn;
+        textBtn2.text = ConfigData.language.commonCancelBtn;
     }
 }

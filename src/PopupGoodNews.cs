@@ -69,19 +69,19 @@ public class PopupGoodNews : PopupEvent {
 
     #region 方法
     void InitLanguage() {
-        textClose.text = ConfigData.lanaguage.commonCancelBtn1;
-        textToShop.text = ConfigData.lanaguage.wordShop;
+        textClose.text = ConfigData.language.commonCancelBtn1;
+        textToShop.text = ConfigData.language.wordShop;
         // The ArabicText and the plain Text share one object. Arabic goes through ArabicText.Text;
         // otherwise ArabicText is disabled and the plain Text is set directly.
-        if (ConfigData.lanaguage.isArabic) {
+        if (ConfigData.language.isArabic) {
             textOnSaleDesc.enabled = true;
-            textOnSaleDesc.Text = ConfigData.lanaguage.wordGoodNews;
+            textOnSaleDesc.Text = ConfigData.language.wordGoodNews;
         }
         else {
             textOnSaleDesc.enabled = false;
-            textOnSaleDesc.GetComponent<Text>().text = ConfigData.lanaguage.wordGoodNews;
+            textOnSaleDesc.GetComponent<Text>().text = ConfigData.language.wordGoodNews;
         }
-        textOnSaleTime.text = ConfigData.lanaguage.wordOnSaleTime;
+        textOnSaleTime.text = ConfigData.language.wordOnSaleTime;
     }
     #endregion
 }

@@ -143,8 +143,8 @@ public class PopupLogin : MonoBehaviour {
     }
 
     private void InitLanguage() {
-        textLoginWithFacebook.text = ConfigData.lanaguage.wordLoginWith;
-        textLoginWithTwitter.text = ConfigData.lanaguage.wordLoginWith;
-        textLoginAsGuest.text = ConfigData.lanaguage.wordLoginAsGuest;
+        textLoginWithFacebook.text = ConfigData.language.wordLoginWith;
+        textLoginWithTwitter.text = ConfigData.language.wordLoginWith;
+        textLoginAsGuest.text = ConfigData.language.wordLoginAsGuest;
     }
 }

@@ -63,12 +63,12 @@ public class PopupLoginNotice : PopupEvent {
     void InitLanguage() {
         // ArabicText is enabled only for Arabic. Otherwise the plain Text on the same object takes
         // the string.
-        textDesc.GetComponent<ArabicText>().enabled = ConfigData.lanaguage.isArabic;
-        if (ConfigData.lanaguage.isArabic)
-            textDesc.Text = ConfigData.lanaguage.wordDeleteApp;
+        textDesc.GetComponent<ArabicText>().enabled = ConfigData.language.isArabic;
+        if (ConfigData.language.isArabic)
+            textDesc.Text = ConfigData.language.wordDeleteApp;
         else
-            textDesc.GetComponent<Text>().text = ConfigData.lanaguage.wordDeleteApp;
-        textLater.text = ConfigData.lanaguage.wordLater;
+            textDesc.GetComponent<Text>().text = ConfigData.language.wordDeleteApp;
+        textLater.text = ConfigData.language.wordLater;
     }
     #endregion
 }

@@ -11,7 +11,7 @@ using DG.Tweening;
 /// </summary>
 public class PopupMail : PopupEvent
 {
-    private float screenHightScale;
+    private float screenHeightScale;
 
     private Transform title;
     private Transform menu;
@@ -40,7 +40,7 @@ public class PopupMail : PopupEvent
         // Screen height measured in units of a 9:16 frame; a 1080x1920 screen gives w=120 and a
         // scale of 1.0, a taller 1080x2340 screen gives 1.21875.
         float w = Screen.width / 9.0f;
-        screenHightScale = Screen.height / (16.0f * w);
+        screenHeightScale = Screen.height / (16.0f * w);
 
         title = transform.Find("Title");
         menu = transform.Find("MenuList");
@@ -147,7 +147,7 @@ public class PopupMail : PopupEvent
         title.DOLocalMoveY(607, 0.2f);
         // This second tween on the same axis runs alongside the 607 one; the final position comes
         // from whichever DOTween applies last.
-        title.DOLocalMoveY(1334 * screenHightScale / 2 - 60, 0.2f);
+        title.DOLocalMoveY(1334 * screenHeightScale / 2 - 60, 0.2f);
 
         scrollView.DOScale(Vector3.one, 0.15f);
         menu.DOScale(Vector3.one, 0.15f);
@@ -158,7 +158,7 @@ public class PopupMail : PopupEvent
     public override void HideView()
     {
         title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -60);
-        title.DOLocalMoveY(1334 * screenHightScale / 2 + 60, 0.15f);
+        title.DOLocalMoveY(1334 * screenHeightScale / 2 + 60, 0.15f);
 
         menu.DOScale(Vector3.zero, 0.15f);
 
@@ -229,7 +229,7 @@ public class PopupMail : PopupEvent
             {
                 ManagerDebug.Log(info.name + "    " + info.rank + "    " + info.score);
                 go.transform.Find("LabelName").GetComponent<Text>().text = info.name;
-                go.transform.Find("LabelMsg").GetComponent<Text>().text = ConfigData.lanaguage.wordGiveYouEnergy;
+                go.transform.Find("LabelMsg").GetComponent<Text>().text = ConfigData.language.wordGiveYouEnergy;
                 go.transform.Find("ImageHead").GetComponent<Image>().sprite = UIManagerMain.GetSingleton().mainHall.net.GetHeadByUID(info.uid);
                 Image bg = go.transform.Find("Bg").GetComponent<Image>();
                 // Backgrounds alternate by list index, so a skipped row can put two rows of the
@@ -272,9 +272,9 @@ public class PopupMail : PopupEvent
 
     private void InitLanguage()
     {
-        title.Find("Text").GetComponent<Text>().text = ConfigData.lanaguage.wordMailBox;
-        btnFriend.transform.Find("Text").GetComponent<Text>().text = ConfigData.lanaguage.wordFriends;
-        btnSystem.transform.Find("Text").GetComponent<Text>().text = ConfigData.lanaguage.wordSystem;
+        title.Find("Text").GetComponent<Text>().text = ConfigData.language.wordMailBox;
+        btnFriend.transform.Find("Text").GetComponent<Text>().text = ConfigData.language.wordFriends;
+        btnSystem.transform.Find("Text").GetComponent<Text>().text = ConfigData.language.wordSystem;
     }
 
 }

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class PopupMenu : PopupEvent
 {
-    private float screenHightScale;
+    private float screenHeightScale;
 
     public Transform title;
     public Button btnBack;
@@ -49,7 +49,7 @@ public class PopupMenu : PopupEvent
     void Awake()
     {
         float w = Screen.width / 9.0f;
-        screenHightScale = Screen.height / (16.0f * w);
+        screenHeightScale = Screen.height / (16.0f * w);
 
         title = transform.Find("Title");
 
@@ -126,7 +126,7 @@ public class PopupMenu : PopupEvent
 
         switchSendInfo.onClick.AddListener(() =>
         {
-            OnSwithchClick();
+            OnSwitchClick();
         });
 
         btnSetting.onClick.AddListener(() =>
@@ -168,16 +168,16 @@ public class PopupMenu : PopupEvent
         }
 
         // The send-info row and its switch exist only when the SDK reports the switch should show.
-        bool if_show = SDK.ShowSwitch();
-        btnSendInfo.gameObject.SetActive(if_show);
-        if ( if_show )
+        bool isShow = SDK.ShowSwitch();
+        btnSendInfo.gameObject.SetActive(isShow);
+        if ( isShow )
         {
             bool status = SDK.SwitchStatus();
             SetSwitchStatus(status);
         }
 
         title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 60);
-        title.DOLocalMoveY(1334 * screenHightScale / 2 - 60, 0.2f);
+        title.DOLocalMoveY(1334 * screenHeightScale / 2 - 60, 0.2f);
         gameObject.SetActive(true);
 
         content.transform.DOScale(Vector3.one, 0.15f);
@@ -189,7 +189,7 @@ public class PopupMenu : PopupEvent
     public override void HideView()
     {
         title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -60);
-        title.DOLocalMoveY(1334 * screenHightScale / 2 + 60, 0.15f);
+        title.DOLocalMoveY(1334 * screenHeightScale / 2 + 60, 0.15f);
 
         // Shrink is shorter than the title slide; the panel deactivates after 0.10s even if the
         // title is still moving.
@@ -227,7 +227,7 @@ public class PopupMenu : PopupEvent
             voice = PlayerPrefs.GetInt("voiceOn");
         }
 
-        textVoice.text = voice == 0 ? ConfigData.lanaguage.wordMusicOn : ConfigData.lanaguage.wordMusicOff;
+        textVoice.text = voice == 0 ? ConfigData.language.wordMusicOn : ConfigData.language.wordMusicOff;
         imageVoice = btnVoiceOn.transform.Find("Image").GetComponent<Image>();
         imageVoice.sprite = voice == 0 ? Resources.Load<Sprite>("UI/voiceOn") : Resources.Load<Sprite>("UI/voiceOff");
 
@@ -242,7 +242,7 @@ public class PopupMenu : PopupEvent
 
         if (Global.localMode)
         {
-            PopupCommon.GetSingleton().ShowView(ConfigData.lanaguage.wordNoServerInfo);
+            PopupCommon.GetSingleton().ShowView(ConfigData.language.wordNoServerInfo);
             return;
         }
 
@@ -266,7 +266,7 @@ public class PopupMenu : PopupEvent
         voice = voice == 0 ? 1 : 0;
         PlayerPrefs.SetInt("voiceOn", voice);
 
-        textVoice.text = voice == 0 ? ConfigData.lanaguage.wordMusicOn : ConfigData.lanaguage.wordMusicOff;
+        textVoice.text = voice == 0 ? ConfigData.language.wordMusicOn : ConfigData.language.wordMusicOff;
         imageVoice = btnVoiceOn.transform.Find("Image").GetComponent<Image>();
         imageVoice.sprite = voice == 0 ? Resources.Load<Sprite>("UI/voiceOn") : Resources.Load<Sprite>("UI/voiceOff");
 
@@ -281,7 +281,7 @@ public class PopupMenu : PopupEvent
         UIManagerMain.GetSingleton().popupAboutUs.ShowView();
     }
 
-    private void OnSwithchClick(){
+    private void OnSwitchClick(){
         // The new state is read from the SDK and inverted, then written to both the button image
         // and the SDK.
         bool status = !SDK.SwitchStatus();
@@ -333,20 +333,20 @@ public class PopupMenu : PopupEvent
     private void SetVersion()
     {
         textVersion = transform.Find("version").GetComponent<Text>();
-        string sverion = SDK.GetVersion();
-        textVersion.text = sverion;
+        string version = SDK.GetVersion();
+        textVersion.text = version;
     }
 
     private void InitLanguage()
     {
-        textSignIn.text = ConfigData.lanaguage.wordSignIn;
-        title.Find("Text").GetComponent<Text>().text = ConfigData.lanaguage.wordMenu;
-        textBindSocialAccount.text = ConfigData.lanaguage.wordBindSocialAccount;
-        textAboutus.text = ConfigData.lanaguage.wordAboutUs;
-        textComment.text = ConfigData.lanaguage.wordComment;
-        textLogout.text = ConfigData.lanaguage.wordLogout;
-        textSendInfo.text = ConfigData.lanaguage.wordSendInfo;
-        textSetting.text = ConfigData.lanaguage.wordSetting;
-        textQuit.text = ConfigData.lanaguage.wordQuitGame;
+        textSignIn.text = ConfigData.language.wordSignIn;
+        title.Find("Text").GetComponent<Text>().text = ConfigData.language.wordMenu;
+        textBindSocialAccount.text = ConfigData.language.wordBindSocialAccount;
+        textAboutus.text = ConfigData.language.wordAboutUs;
+        textComment.text = ConfigData.language.wordComment;
+        textLogout.text = ConfigData.language.wordLogout;
+        textSendInfo.text = ConfigData.language.wordSendInfo;
+        textSetting.text = ConfigData.language.wordSetting;
+        textQuit.text = ConfigData.language.wordQuitGame;
     }
 }

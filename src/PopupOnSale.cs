@@ -101,9 +101,9 @@ public class PopupOnSale : PopupEvent
     }
     private void InitLanguage()
     {
-        textClose.text = ConfigData.lanaguage.commonCancelBtn1;
-        textToShop.text = ConfigData.lanaguage.wordShop;
-        textOnSaleDesc.text = ConfigData.lanaguage.wordOnSaleDesc;
-        textOnSaleTime.text = ConfigData.lanaguage.wordOnSaleTime;
+        textClose.text = ConfigData.language.commonCancelBtn1;
+        textToShop.text = ConfigData.language.wordShop;
+        textOnSaleDesc.text = ConfigData.language.wordOnSaleDesc;
+        textOnSaleTime.text = ConfigData.language.wordOnSaleTime;
     }
 }

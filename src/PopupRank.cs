@@ -14,7 +14,7 @@ using MiniJSONSelf;
 /// </summary>
 public class PopupRank : PopupEvent
 {
-	float screenHightScale;
+	float screenHeightScale;
 	public static string[] jsonResult = new string[3];
 
 	Image bg;                   //背景布
@@ -64,7 +64,7 @@ public class PopupRank : PopupEvent
 	{
 		// Ratio of the real screen height to a 9:16 screen of the same width, e.g. 1080x2340 gives
 		// 2340 / 1920 = 1.21875. Title offsets multiply it by 1334.
-		screenHightScale = Screen.height / (16f * (Screen.width / 9f));
+		screenHeightScale = Screen.height / (16f * (Screen.width / 9f));
 		bg = transform.GetComponent<Image>();
 		title = transform.Find("Title");
 		labelTitle = transform.Find("Title/Text").GetComponent<Text>();
@@ -101,9 +101,9 @@ public class PopupRank : PopupEvent
 		textBind = btnBind.transform.Find("Text").GetComponent<Text>();
 
 		//排行榜切换按钮文本
-		listBtnTitle.Add(ConfigData.lanaguage.wordCastle);
-		listBtnTitle.Add(ConfigData.lanaguage.wordIsland);
-		listBtnTitle.Add(ConfigData.lanaguage.wordMountain);
+		listBtnTitle.Add(ConfigData.language.wordCastle);
+		listBtnTitle.Add(ConfigData.language.wordIsland);
+		listBtnTitle.Add(ConfigData.language.wordMountain);
 		//左侧按钮
 		btnLeft = transform.Find("TopList/btnLeft").GetComponent<Button>();
 		textLeft = btnLeft.transform.GetChild(0).GetComponent<Text>();
@@ -252,9 +252,9 @@ public class PopupRank : PopupEvent
 					// ClearContent runs before the swap, so it empties the list that just slid
 					// out. The two references are then exchanged.
 					ClearContent();
-					var tempContentInf = scrollViewContent;
+					var slidOutContent = scrollViewContent;
 					scrollViewContent = anotherContent;
-					anotherContent = tempContentInf;
+					anotherContent = slidOutContent;
 					btnAct = true;
 
 				});
@@ -265,9 +265,9 @@ public class PopupRank : PopupEvent
 				anotherContent.DOLocalMoveX(0, 0.3f).OnComplete(() =>
 				{
 					ClearContent();
-					var tempContentInf = scrollViewContent;
+					var slidOutContent = scrollViewContent;
 					scrollViewContent = anotherContent;
-					anotherContent = tempContentInf;
+					anotherContent = slidOutContent;
 					btnAct = true;
 				});
 			}
@@ -293,7 +293,7 @@ public class PopupRank : PopupEvent
 		// restarts instead of opening the board.
 		if (string.IsNullOrEmpty(jsonResult[scoreType]))
 		{
-			PopupCommon.GetSingleton().ShowView(ConfigData.lanaguage.wordNoServerInfo, false, () =>
+			PopupCommon.GetSingleton().ShowView(ConfigData.language.wordNoServerInfo, false, () =>
 			{
 				UIManagerMain.GetSingleton().mainHall.InitAnim();
 			}, false, true, false);
@@ -310,7 +310,7 @@ public class PopupRank : PopupEvent
 		// The second tween on the same property starts right after the first, so the title ends at
 		// the scaled top edge minus 60.
 		title.DOLocalMoveY(607f, 0.2f);
-		title.DOLocalMoveY(screenHightScale * 1334f / 2f - 60, 0.2f);
+		title.DOLocalMoveY(screenHeightScale * 1334f / 2f - 60, 0.2f);
 		btnTitle.localScale = Vector3.zero;
 		btnTitle.DOScale(Vector3.one, 0.2f);
 
@@ -345,7 +345,7 @@ public class PopupRank : PopupEvent
 		}
 		bg.DOFade(0, 0.2f);
 		title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -60);
-		title.DOLocalMoveY(screenHightScale * 1334f / 2f + 60, 0.15f);
+		title.DOLocalMoveY(screenHeightScale * 1334f / 2f + 60, 0.15f);
 		itemRankSelf.DOScale(Vector3.zero, 0.15f);
 		btnTitle.DOScale(Vector3.zero, 0.15f);
 		desc.DOScale(Vector3.zero, 0.15f);
@@ -379,27 +379,27 @@ public class PopupRank : PopupEvent
 		jsonResult[type] = json;
 		var responseData = Json.Deserialize(json) as Dictionary<string, object>;
 		var jsonList = responseData["data"] as List<object>;
-		List<RankInfo> arr = new List<RankInfo>();
+		List<RankInfo> rankList = new List<RankInfo>();
 
 		for (int i = 0; i < jsonList.Count; i++)
 		{
 			var data = (jsonList[i] as Dictionary<string, object>);
 			RankInfo info = new RankInfo(data["Uid"].ToString(), data["name"].ToString(), int.Parse(data["score"].ToString()), data["img"].ToString(), null, int.Parse(data["rank"].ToString()));
-			arr.Add(info);
+			rankList.Add(info);
 		}
 		// Reversed, so arrRank[type] runs from the last listed entry toward the first.
-		arr.Reverse();
-		arrRank[type] = arr;
+		rankList.Reverse();
+		arrRank[type] = rankList;
 
-		int testCount = 0;
+		int loadedCount = 0;
 		for (int i = 0; i < allOver.Length; i++)
 		{
 			if (allOver[i])
 			{
-				testCount++;
+				loadedCount++;
 			}
 		}
-		if (testCount == 3)
+		if (loadedCount == 3)
 		{
 			UIManagerMain.GetSingleton().mainHall.net.ReceiveEnergy(Global.uid);
 		}
@@ -432,16 +432,16 @@ public class PopupRank : PopupEvent
 				break;
 			}
 		}
-		var tempInfo = arrRank[type][currentRankInfo].score;
+		var targetScore = arrRank[type][currentRankInfo].score;
 		List<RankInfo> list = new List<RankInfo>();
-		Debug.Log("currentRankInfo " + currentRankInfo + "    " + arrRank[type].Count + "    " + tempInfo);
+		Debug.Log("currentRankInfo " + currentRankInfo + "    " + arrRank[type].Count + "    " + targetScore);
 		// Gathers every later entry with exactly the same score, again skipping zero scores and
 		// the player.
 		for (int i = currentRankInfo; i < arrRank[type].Count; i++)
 		{
 			int infoScore = arrRank[type][i].score;
 			Debug.Log("这个人的分数");
-			if (infoScore == tempInfo && infoScore != 0 && arrRank[type][i].uid != Global.uid)
+			if (infoScore == targetScore && infoScore != 0 && arrRank[type][i].uid != Global.uid)
 			{
 				list.Add(arrRank[type][i]);
 			}
@@ -479,28 +479,28 @@ public class PopupRank : PopupEvent
 	void InitLanguage()
 	{
 
-		desc.transform.Find("Text").GetComponent<Text>().text = ConfigData.lanaguage.wordScroeWillBeReseted;
-		title.transform.Find("Text").GetComponent<Text>().text = ConfigData.lanaguage.wordRanking;
+		desc.transform.Find("Text").GetComponent<Text>().text = ConfigData.language.wordScoreWillBeReset;
+		title.transform.Find("Text").GetComponent<Text>().text = ConfigData.language.wordRanking;
 		// The ArabicText components are enabled only for Arabic. Otherwise their Text components
 		// are written directly.
-		if (ConfigData.lanaguage.isArabic)
+		if (ConfigData.language.isArabic)
 		{
 			textHaveNotBind.enabled = true;
 			textBindForFun.enabled = true;
 
-			textHaveNotBind.Text = ConfigData.lanaguage.wordHaveNotBind;
-			textBindForFun.Text = ConfigData.lanaguage.wordBindForFun;
+			textHaveNotBind.Text = ConfigData.language.wordHaveNotBind;
+			textBindForFun.Text = ConfigData.language.wordBindForFun;
 		}
 		else
 		{
 			textHaveNotBind.enabled = false;
 			textBindForFun.enabled = false;
 
-			textHaveNotBind.GetComponent<Text>().text = ConfigData.lanaguage.wordHaveNotBind;
-			textBindForFun.GetComponent<Text>().text = ConfigData.lanaguage.wordBindForFun;
+			textHaveNotBind.GetComponent<Text>().text = ConfigData.language.wordHaveNotBind;
+			textBindForFun.GetComponent<Text>().text = ConfigData.language.wordBindForFun;
 		}
-		textBind.text = ConfigData.lanaguage.wordBind;
-		ManagerDebug.Log("******************" + ConfigData.lanaguage.wordHaveNotBind + "  *  " + textHaveNotBind.Text + "   *   " + textHaveNotBind.gameObject.GetComponent<Text>().text);
+		textBind.text = ConfigData.language.wordBind;
+		ManagerDebug.Log("******************" + ConfigData.language.wordHaveNotBind + "  *  " + textHaveNotBind.Text + "   *   " + textHaveNotBind.gameObject.GetComponent<Text>().text);
 	}
 }
 

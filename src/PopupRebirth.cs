@@ -69,7 +69,7 @@ public class PopupRebirth : MonoBehaviour {
     public void OnOkClick() {         
         GameManager.GetSingleton().game.RetryGame();
         // The amount spent is energyPrice from the language config.
-        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(-ConfigData.lanaguage.energyPrice,1);      
+        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(-ConfigData.language.energyPrice,1);      
         HideView();
     }
  

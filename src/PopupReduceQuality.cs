@@ -60,8 +60,8 @@ public class PopupReduceQuality : PopupEvent
 
 	void InitLanguage()
 	{
-		textDesc.text = ConfigData.lanaguage.reduceQuality;
-		textOK.text = ConfigData.lanaguage.unlockOkBtn;
-		textCancel.text = ConfigData.lanaguage.unlockCancelBtn;
+		textDesc.text = ConfigData.language.reduceQuality;
+		textOK.text = ConfigData.language.unlockOkBtn;
+		textCancel.text = ConfigData.language.unlockCancelBtn;
 	}
 }

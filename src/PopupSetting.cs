@@ -176,11 +176,11 @@ public class PopupSetting : PopupEvent
 
     private void InitLanguage()
     {
-        textHighQuality.text = ConfigData.lanaguage.wordHigh;
-        textNormalQuality.text = ConfigData.lanaguage.wordNormal;
-        textLowQuality.text = ConfigData.lanaguage.wordLow;
+        textHighQuality.text = ConfigData.language.wordHigh;
+        textNormalQuality.text = ConfigData.language.wordNormal;
+        textLowQuality.text = ConfigData.language.wordLow;
 
-        textTitle.text = ConfigData.lanaguage.wordQualitySetting;
-        textOK.text = ConfigData.lanaguage.wordOk;
+        textTitle.text = ConfigData.language.wordQualitySetting;
+        textOK.text = ConfigData.language.wordOk;
     }
 }

@@ -148,7 +148,7 @@ public class PopupShare : MonoBehaviour
     {
         //加载过场动画 然后复活
         gameObject.SetActive(false);
-        GameManager.GetSingleton().iCharaterCtrl.SetCharacterRightPosition();
+        GameManager.GetSingleton().iCharacterCtrl.SetCharacterRightPosition();
         // The game restarts only when the 3-count countdown finishes; the camera below moves
         // straight away.
         UIManagerMain.GetSingleton().popupCount.ShowView(3, () => {
@@ -169,7 +169,7 @@ public class PopupShare : MonoBehaviour
 
     private void InitLanguage()
     {
-        textRevive.text = ConfigData.lanaguage.wordBtnRevive;
-        textReviveByAds.text = ConfigData.lanaguage.wordBtnReviveAds;
+        textRevive.text = ConfigData.language.wordBtnRevive;
+        textReviveByAds.text = ConfigData.language.wordBtnReviveAds;
     }
 }

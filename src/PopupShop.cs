@@ -8,7 +8,7 @@ using DG.Tweening;
 public class PopupShop : PopupEvent
 {
 
-    private float screenHightScale;
+    private float screenHeightScale;
     public Transform title;
     public Transform image;
     public Transform viewScroll;
@@ -27,7 +27,7 @@ public class PopupShop : PopupEvent
         // Ratio of actual screen height to a 9:16 height at the same width, e.g. 1080x2160 gives
         // 2160 / (120*16) = 1.125.
         float screenWidthScale = Screen.width / 9f;
-        screenHightScale = (Screen.height) / (screenWidthScale * 16);
+        screenHeightScale = (Screen.height) / (screenWidthScale * 16);
 
         title = transform.Find("Title");
         btnClose = transform.Find("Title/BtnBack").GetComponent<Button>();
@@ -99,7 +99,7 @@ public class PopupShop : PopupEvent
         title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 60);
         // 1334 is the design height; the title slides from its start offset to the top edge scaled
         // to this screen.
-        title.DOLocalMoveY((1334 * screenHightScale) / 2 - 60, 0.2f);
+        title.DOLocalMoveY((1334 * screenHeightScale) / 2 - 60, 0.2f);
 
         textGold.text = FileData.GetDiamond().ToString();
 
@@ -110,7 +110,7 @@ public class PopupShop : PopupEvent
     public override void HideView()
     {
         title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -60);
-        title.DOLocalMoveY((1334 * screenHightScale) / 2 + 60, 0.15f);
+        title.DOLocalMoveY((1334 * screenHeightScale) / 2 + 60, 0.15f);
         image.DOScale(Vector3.zero, 0.15f);
         viewScroll.DOScale(Vector3.zero, 0.15f).OnComplete(
             () =>
@@ -139,6 +139,6 @@ public class PopupShop : PopupEvent
 
     private void InitLanguage()
     {
-        textDesc.text = ConfigData.lanaguage.wordShop;
+        textDesc.text = ConfigData.language.wordShop;
     }
 }

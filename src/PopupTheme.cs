@@ -10,7 +10,7 @@ using DG.Tweening;
 /// </summary>
 public class PopupTheme : PopupEvent
 {
-    private float screenHightScale;
+    private float screenHeightScale;
     private Transform title;
     private Text labelTitle;
 
@@ -28,7 +28,7 @@ public class PopupTheme : PopupEvent
     private void Awake()
     {
         float scale = Screen.width / 9f;
-        screenHightScale = (Screen.height) / (scale * 16);
+        screenHeightScale = (Screen.height) / (scale * 16);
 
         title = transform.Find("Title");
         labelTitle = transform.Find("Title/Text").GetComponent<Text>();
@@ -44,7 +44,7 @@ public class PopupTheme : PopupEvent
 
         // The scroll view stays disabled until the open tween ends, so the content cannot be
         // dragged while scaling.
-        labelTitle.text = ConfigData.lanaguage.themTitle;
+        labelTitle.text = ConfigData.language.themeTitle;
         transform.Find("Title/BtnBack").GetComponent<Button>().onClick.AddListener(() => { SoundController.GetSingleton().StartPlay("Sound/btnclick"); HideView(); });
     }
 
@@ -53,7 +53,7 @@ public class PopupTheme : PopupEvent
         InitView();
         gameObject.SetActive(true);
         title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 60);
-        title.DOLocalMoveY((1334 * screenHightScale) / 2 - 60, 0.2f);
+        title.DOLocalMoveY((1334 * screenHeightScale) / 2 - 60, 0.2f);
 
         textCount.transform.localScale = Vector3.zero;
         textCount.transform.DOScale(Vector3.one, 0.2f);
@@ -69,7 +69,7 @@ public class PopupTheme : PopupEvent
     {
         scrollView.enabled = false;
         title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -60);
-        title.DOLocalMoveY((1334 * screenHightScale) / 2 + 60, 0.15f);
+        title.DOLocalMoveY((1334 * screenHeightScale) / 2 + 60, 0.15f);
 
         textCount.transform.DOScale(Vector3.zero, 0.15f);
         scrollView.transform.DOScale(Vector3.zero, 0.15f).OnComplete(
@@ -130,15 +130,15 @@ public class PopupTheme : PopupEvent
         // stored from index listUnlock.Count onward.
         for (int i = listUnlock.Count;i<  listLock.Count+ listUnlock.Count; i++)
         {
-            GameObject temp = GameObject.Instantiate(itemThemeObj) as GameObject;
-            temp.name = "theme" + listLock[i - listUnlock.Count].clientId;
-            temp.transform.SetParent(content);
-            temp.transform.localScale = Vector3.one;
+            GameObject itemObj = GameObject.Instantiate(itemThemeObj) as GameObject;
+            itemObj.name = "theme" + listLock[i - listUnlock.Count].clientId;
+            itemObj.transform.SetParent(content);
+            itemObj.transform.localScale = Vector3.one;
 
-            itemThemes[i] = temp.GetComponent<ItemTheme>();
-            bool isUnLock = itemThemes[i].SetShow(listLock[i - listUnlock.Count], i);
+            itemThemes[i] = itemObj.GetComponent<ItemTheme>();
+            bool isUnlock = itemThemes[i].SetShow(listLock[i - listUnlock.Count], i);
 
-            if (isUnLock)
+            if (isUnlock)
             {
                 count++;
             }
@@ -147,18 +147,18 @@ public class PopupTheme : PopupEvent
 
         for (int i = 0; i < listUnlock.Count; i++)
         {
-            GameObject temp = GameObject.Instantiate(itemThemeObj) as GameObject;
-            temp.name = "_theme" + listUnlock[i].clientId;
+            GameObject itemObj = GameObject.Instantiate(itemThemeObj) as GameObject;
+            itemObj.name = "_theme" + listUnlock[i].clientId;
 
-            temp.transform.SetParent(content);
-            temp.transform.localScale = Vector3.one;
+            itemObj.transform.SetParent(content);
+            itemObj.transform.localScale = Vector3.one;
 
             // Unlocked items take indexes from 0, so itemThemes[0] is the first unlocked
             // character, which SetDefaultCharacter relies on.
-            itemThemes[i] = temp.GetComponent<ItemTheme>();
-            bool isUnLock = itemThemes[i].SetShow(listUnlock[i], i);
+            itemThemes[i] = itemObj.GetComponent<ItemTheme>();
+            bool isUnlock = itemThemes[i].SetShow(listUnlock[i], i);
 
-            if (isUnLock)
+            if (isUnlock)
             {
                 count++;
             }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class PopupTollGate : PopupEvent
 {
-    private float screenHightScale;
+    private float screenHeightScale;
     private Transform title;
     private Text labelTitle;
     private ScrollRect scrollView;
@@ -31,7 +31,7 @@ public class PopupTollGate : PopupEvent
     {
         // Screen height over the height a 9:16 screen of the same width would have; 1080x1920
         // gives 1.0 and 1125x2436 gives 2436/2000 = 1.218.
-        this.screenHightScale = (float) Screen.height / (16f * ((float) Screen.width / 9f));
+        this.screenHeightScale = (float) Screen.height / (16f * ((float) Screen.width / 9f));
         this.title = base.transform.Find("Title");
         this.labelTitle = base.transform.Find("Title/Text").GetComponent<Text>();
         this.scrollView = base.transform.Find("ScrollView").GetComponent<ScrollRect>();
@@ -39,7 +39,7 @@ public class PopupTollGate : PopupEvent
         this.btnLeft = base.transform.Find("BtnLeft").GetComponent<Button>();
         this.btnRight = base.transform.Find("BtnRight").GetComponent<Button>();
         this.selectGroup = base.transform.Find("SelectGroup");
-        this.labelTitle.text = ConfigData.lanaguage.tollGateTitle;
+        this.labelTitle.text = ConfigData.language.tollGateTitle;
         Button component = base.transform.Find("Title/BtnBack").GetComponent<Button>();
         component.onClick.AddListener(delegate
         {
@@ -55,7 +55,7 @@ public class PopupTollGate : PopupEvent
         this.title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 60f);
         // The target is half the 1334-unit reference height, stretched by the screen ratio, less
         // 60; at ratio 1.0 that is 607.
-        ShortcutExtensions.DOLocalMoveY(this.title, 1334f * this.screenHightScale / 2f - 60f, 0.2f, false);
+        ShortcutExtensions.DOLocalMoveY(this.title, 1334f * this.screenHeightScale / 2f - 60f, 0.2f, false);
         this.scrollView.transform.localScale = Vector3.zero;
         // Scrolling is switched on only once the scale-in ends, so the list takes no drag while it
         // grows.
@@ -71,7 +71,7 @@ public class PopupTollGate : PopupEvent
         this.scrollView.enabled = false;
         this.title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -60f);
         // Same top edge plus 60; at ratio 1.0 the title slides to 727.
-        ShortcutExtensions.DOLocalMoveY(this.title, 1334f * this.screenHightScale / 2f + 60f, 0.15f, false);
+        ShortcutExtensions.DOLocalMoveY(this.title, 1334f * this.screenHeightScale / 2f + 60f, 0.15f, false);
         ShortcutExtensions.DOScale(this.scrollView.transform, Vector3.zero, 0.15f).OnComplete(delegate
         {
             // The main hall animation is reset before this panel deactivates, so the hall is ready
@@ -91,9 +91,9 @@ public class PopupTollGate : PopupEvent
 
         // Creation order is display order: mountain (type 2), island (1), castle (0). This reads
         // the first entry of tollGateModes and castleModes, so neither may be empty.
-        this.CreateItemTollGate(obj, 2, ConfigData.lanaguage.wordMountain, ConfigData.tollGateModes[0].picName, ConfigData.tollGateModes[0].name);
-        this.CreateItemTollGate(obj, 1, ConfigData.lanaguage.wordIsland, ConfigData.normalMode.picName, ConfigData.normalMode.name);
-        this.CreateItemTollGate(obj, 0, ConfigData.lanaguage.wordCastle, ConfigData.castleModes[0].picName, ConfigData.castleModes[0].name);
+        this.CreateItemTollGate(obj, 2, ConfigData.language.wordMountain, ConfigData.tollGateModes[0].picName, ConfigData.tollGateModes[0].name);
+        this.CreateItemTollGate(obj, 1, ConfigData.language.wordIsland, ConfigData.normalMode.picName, ConfigData.normalMode.name);
+        this.CreateItemTollGate(obj, 0, ConfigData.language.wordCastle, ConfigData.castleModes[0].picName, ConfigData.castleModes[0].name);
         // This fixed height fits exactly these three entries; change it if entries are added or
         // removed.
         this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(600f, 1190f);

@@ -40,9 +40,9 @@ public class PopupUnlock : MonoBehaviour
         this.textBtnSure = base.transform.Find("View/BtnSure/Text").GetComponent<Text>();
         this.textBtnBuy = base.transform.Find("View/BtnBuy/Text").GetComponent<Text>();
         this.textBtnCancel = base.transform.Find("View/BtnCancel/Text").GetComponent<Text>();
-        this.textBtnSure.text = ConfigData.lanaguage.unlockOkBtn;
-        this.textBtnBuy.text = ConfigData.lanaguage.unlockBuyBtn;
-        this.textBtnCancel.text = ConfigData.lanaguage.unlockCancelBtn;
+        this.textBtnSure.text = ConfigData.language.unlockOkBtn;
+        this.textBtnBuy.text = ConfigData.language.unlockBuyBtn;
+        this.textBtnCancel.text = ConfigData.language.unlockCancelBtn;
         this.bg.GetComponent<Button>().onClick.AddListener(delegate
         {
             SoundController.GetSingleton().StartPlay("Sound/btnclick");
@@ -105,7 +105,7 @@ public class PopupUnlock : MonoBehaviour
         {
             case 0:
                 this.textCount.gameObject.SetActive(true);
-                this.textTip.text = ConfigData.lanaguage.unlockText0;
+                this.textTip.text = ConfigData.language.unlockText0;
                 this.textTip.text = this.textTip.text.Replace("<unlockNum>", config.unlockNum.ToString());
                 // With jumpCount 12 and unlockNum 50 this shows "12/50". Start seeds the key with
                 // 0, so it is never missing.
@@ -116,7 +116,7 @@ public class PopupUnlock : MonoBehaviour
                 break;
             case 1:
                 this.textCount.gameObject.SetActive(true);
-                this.textTip.text = ConfigData.lanaguage.unlockText1;
+                this.textTip.text = ConfigData.language.unlockText1;
                 this.textTip.text = this.textTip.text.Replace("<unlockNum>", config.unlockNum.ToString());
                 // Progress here comes from the config value, which the start scene keeps in step
                 // with the "normalMileScore" pref.
@@ -127,7 +127,7 @@ public class PopupUnlock : MonoBehaviour
                 break;
             case 2:
                 this.textCount.gameObject.SetActive(true);
-                this.textTip.text = ConfigData.lanaguage.unlockText2;
+                this.textTip.text = ConfigData.language.unlockText2;
                 this.textTip.text = this.textTip.text.Replace("<unlockNum>", config.unlockNum.ToString());
                 this.textCount.text = PlayerPrefs.GetInt("scoreCount") + "/" + config.unlockNum;
                 this.btnSure.gameObject.SetActive(true);
@@ -136,7 +136,7 @@ public class PopupUnlock : MonoBehaviour
                 break;
             case 3:
                 this.textCount.gameObject.SetActive(true);
-                this.textTip.text = ConfigData.lanaguage.unlockText3;
+                this.textTip.text = ConfigData.language.unlockText3;
                 this.textTip.text = this.textTip.text.Replace("<unlockNum>", config.unlockNum.ToString());
                 this.textCount.text = PlayerPrefs.GetInt("perfectCount") + "/" + config.unlockNum;
                 this.btnSure.gameObject.SetActive(true);
@@ -145,7 +145,7 @@ public class PopupUnlock : MonoBehaviour
                 break;
             case 4:
                 this.textCount.gameObject.SetActive(true);
-                this.textTip.text = ConfigData.lanaguage.unlockText4;
+                this.textTip.text = ConfigData.language.unlockText4;
                 this.textTip.text = this.textTip.text.Replace("<unlockNum>", config.unlockNum.ToString());
                 this.textCount.text = PlayerPrefs.GetInt("perfectJumpCount") + "/" + config.unlockNum;
                 this.btnSure.gameObject.SetActive(true);
@@ -154,7 +154,7 @@ public class PopupUnlock : MonoBehaviour
                 break;
             case 5:
                 this.textCount.gameObject.SetActive(true);
-                this.textTip.text = ConfigData.lanaguage.unlockText5;
+                this.textTip.text = ConfigData.language.unlockText5;
                 // If no toll-gate mode matches config.gameType, the mode placeholder is simply
                 // removed from the text.
                 string gameTypeStr = string.Empty;
@@ -174,7 +174,7 @@ public class PopupUnlock : MonoBehaviour
                 break;
             case 6:
                 this.textCount.gameObject.SetActive(false);
-                this.textTip.text = ConfigData.lanaguage.unlockText6;
+                this.textTip.text = ConfigData.language.unlockText6;
                 // This text uses a literal "00" as its placeholder, so every "00" in it is
                 // replaced by the price.
                 this.textTip.text = this.textTip.text.Replace("00", config.unlockNum.ToString());

@@ -7,12 +7,12 @@ public class SDKCallback : MonoBehaviour
     public void SDKCallbackSignIn(string msg)
     {
         ManagerDebug.Log(msg);
-        Dictionary<string, object> formerDic = Json.Deserialize(msg) as Dictionary<string, object>;
-        Global.headImgUrl = formerDic["avatar"].ToString();
-        Global.userName = formerDic["userName"].ToString();
-        Global.account = formerDic["sign"].ToString();
-        Global.platform = formerDic["platform"].ToString();
-        FileData.dicGame[FileData.sdkUserId] = formerDic["userId"].ToString();
+        Dictionary<string, object> msgDic = Json.Deserialize(msg) as Dictionary<string, object>;
+        Global.headImgUrl = msgDic["avatar"].ToString();
+        Global.userName = msgDic["userName"].ToString();
+        Global.account = msgDic["sign"].ToString();
+        Global.platform = msgDic["platform"].ToString();
+        FileData.dicGame[FileData.sdkUserId] = msgDic["userId"].ToString();
         ManagerDebug.Log("******************************************接收到的 userId  : "+FileData.dicGame[FileData.sdkUserId].ToString());
         Debug.LogWarning("URL1 : "+Global.headImgUrl);
         ManagerDebug.Log("SDK SIGN IN : "+Global.account);
@@ -22,7 +22,7 @@ public class SDKCallback : MonoBehaviour
     public void SDKCallbackSignInCanceled()
     {        
         PopupWait.getInstance().HideWait();
-        PopupCommon.GetSingleton().ShowView(ConfigData.lanaguage.wordFailedToTry);
+        PopupCommon.GetSingleton().ShowView(ConfigData.language.wordFailedToTry);
     }
     //系统登录失败
     public void SDKCallbackSignInFailed()
@@ -42,11 +42,11 @@ public class SDKCallback : MonoBehaviour
     //"Google"或者"Facebook"或者"Apple"）
     public void SDKCallbackBind(string msg)
     {
-        Dictionary<string, object> formerDic = Json.Deserialize(msg) as Dictionary<string, object>;
-        Global.bindHeadImgUrl = formerDic["avatar"].ToString();
-        Global.bindUserName = formerDic["userName"].ToString();
-        Global.bindAccount = formerDic["sign"].ToString();
-        Global.bindPlatform = formerDic["platform"].ToString();
+        Dictionary<string, object> msgDic = Json.Deserialize(msg) as Dictionary<string, object>;
+        Global.bindHeadImgUrl = msgDic["avatar"].ToString();
+        Global.bindUserName = msgDic["userName"].ToString();
+        Global.bindAccount = msgDic["sign"].ToString();
+        Global.bindPlatform = msgDic["platform"].ToString();
         UIManagerMain.GetSingleton().mainHall.net.Bind();
     }
 

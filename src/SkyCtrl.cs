@@ -43,9 +43,9 @@ public class SkyCtrl : MonoBehaviour
         {
             sky = Camera.main.transform.GetChild(0).gameObject;
         }
-        float tempHeight = (Vector3.up * totalHeight * 0.02f).y;        
-        sky.transform.position -= new Vector3(0, tempHeight, 0);
-        totalHeight -= tempHeight;
+        float step = (Vector3.up * totalHeight * 0.02f).y;        
+        sky.transform.position -= new Vector3(0, step, 0);
+        totalHeight -= step;
         currentIndex++;
     }
     /// <summary>

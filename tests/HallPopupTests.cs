@@ -20,7 +20,7 @@ public class HallPopupTests : GameTest
         ToHall();
         Click("Canvas/ImageEnergy/Add");
         Click("Canvas/PopupBuyEnergy/Box/Image1/Button");
-        Assert.Equal("\n" + ConfigData.lanaguage.buyNoEnoughText, TextOf("GameObject/PopupCommon/Content"));
+        Assert.Equal("\n" + ConfigData.language.buyNoEnoughText, TextOf("GameObject/PopupCommon/Content"));
         Click("GameObject/PopupCommon/BtnSure");
         Wait(0.5f);
         Assert.True(Shown("Canvas/PopupShop"));

@@ -10,7 +10,7 @@ public class RuleTests : GameTest
     {
         Start();
         GuestSignIn();
-        int[] prices = ConfigData.lanaguage.revivePrice;
+        int[] prices = ConfigData.language.revivePrice;
         int[] seen = new int[prices.Length + 2];
         for (int i = 0; i < seen.Length; i++)
         {
@@ -33,13 +33,13 @@ public class RuleTests : GameTest
         for (int i = 0; i < 5; i++)
         {
             var cube = new GameObject("Cube" + i);
-            cubes.SetPerfactCube(cube);
+            cubes.SetPerfectCube(cube);
             int before = Game.nowScore;
-            cubes.ShowPerfactColor();
+            cubes.ShowPerfectColor();
             scores.Add(Game.nowScore - before);
         }
         Assert.Equal(new[] { 0, 1, 2, 3, 3 }, scores);
-        cubes.ClearPerfactCube();
+        cubes.ClearPerfectCube();
         Assert.Equal(4, PlayerPrefs.GetInt("perfectCount"));
     }
 
@@ -116,7 +116,7 @@ public class RuleTests : GameTest
 
         SDK.CallBind();
         Wait(0.5f);
-        Assert.Equal(ConfigData.lanaguage.wordAccountHasAlreadyExisted, TextOf("GameObject/PopupCommon/Content"));
+        Assert.Equal(ConfigData.language.wordAccountHasAlreadyExisted, TextOf("GameObject/PopupCommon/Content"));
         Assert.Equal(Sdk.DeviceId, Global.account);
     }
 }

@@ -92,7 +92,7 @@ public class SessionTests : GameTest
 
         Engine.Key(KeyCode.Escape);
         Wait(0.5f);
-        Assert.Equal(ConfigData.lanaguage.endGame, TextOf("GameObject/PopupCommon/Content"));
+        Assert.Equal(ConfigData.language.endGame, TextOf("GameObject/PopupCommon/Content"));
         Assert.False(Engine.QuitRequested);
         Click("GameObject/PopupCommon/BtnSure");
         Assert.True(Engine.QuitRequested);

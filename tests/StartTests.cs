@@ -9,7 +9,7 @@ public class StartTests : GameTest
         Start(false);
         Wait(1.02f);
         Assert.Equal("start", Engine.ActiveScene);
-        Assert.Equal("Jump Up", ConfigData.lanaguage.wordGameName);
+        Assert.Equal("Jump Up", ConfigData.language.wordGameName);
         Wait(1.1f);
         Assert.Equal("main", Engine.ActiveScene);
         Assert.True(Shown("Canvas/PopupLogin"));
