@@ -17,7 +17,7 @@ public class CharacterCtrl : MonoBehaviour {
             for (var i = 0; i < characterContent.childCount; i++) {
                 GameObject go = characterContent.GetChild(i).gameObject;
                 if (go.name != "Particle1" && go.name != "Particle2") {
-                    Destroy(characterContent.GetChild(i).gameObject);
+                    Destroy(go);
                 }
             }
         }
@@ -38,9 +38,9 @@ public class CharacterCtrl : MonoBehaviour {
             characterType = validData[0].clientId;
 
         // Prefab name is the id appended, e.g. id 3 loads Character3.
-        Object t = Resources.Load("Prefab/Character/Character" + characterType);
-        GameObject o = Instantiate(t) as GameObject;
-        o.transform.SetParent(characterContent);
+        Object prefab = Resources.Load("Prefab/Character/Character" + characterType);
+        GameObject character = Instantiate(prefab) as GameObject;
+        character.transform.SetParent(characterContent);
 
         //设置背景类型的角色大小
         var selectTheme = FileData.GetSelectTheme();
@@ -54,10 +54,10 @@ public class CharacterCtrl : MonoBehaviour {
         } else if (selectTheme == 2) {
             roleScale = 2f;
         }
-        o.transform.localScale = Vector3.one * roleScale;
+        character.transform.localScale = Vector3.one * roleScale;
 
-        o.transform.localPosition = Vector3.zero;
-        o.transform.rotation = Quaternion.Euler(Vector3.zero);
+        character.transform.localPosition = Vector3.zero;
+        character.transform.rotation = Quaternion.Euler(Vector3.zero);
         // Themes 1 and 2 use the cube controller and theme 0 the castle one. Other themes leave
         // iCharacterCtrl as it was.
         if (selectTheme == 2 || selectTheme == 1) {
@@ -70,6 +70,5 @@ public class CharacterCtrl : MonoBehaviour {
             GameManager.GetSingleton().iCharacterCtrl = characterContent.GetComponent<CharacterCtrlCastle>();
         }
         GameManager.GetSingleton().iCharacterCtrl.SetAnim(characterContent.GetChild(0).GetChild(0).GetComponent<Animator>());
-        t = null;
     }
 }

@@ -44,7 +44,7 @@ public class CharacterCtrlCastle : MonoBehaviour,ICharacterCtrl
         canJump = true;
         this.gameType = gameType;
         // Callers pass the height in tenths: an argument of 15 gives a 1.5 unit jump.
-        this.jumpHigh = jumpHigh / (float)10;
+        this.jumpHigh = jumpHigh / 10f;
         this.jumpUpTime = jumpUpTime;
         this.jumpStayTime = jumpStayTime;
         this.jumpDownTime = jumpDownTime;

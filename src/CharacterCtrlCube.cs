@@ -44,7 +44,7 @@ public class CharacterCtrlCube : MonoBehaviour,ICharacterCtrl
     {
         canJump = true;
         this.gameType = gameType;
-        this.jumpHigh = jumpHigh / (float)10;
+        this.jumpHigh = jumpHigh / 10f;
         this.jumpUpTime = jumpUpTime;
         this.jumpStayTime = jumpStayTime;
         this.jumpDownTime = jumpDownTime;

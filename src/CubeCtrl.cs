@@ -75,10 +75,10 @@ public class CubeCtrl : MonoBehaviour
         {
             // Cubes enter from 6 units to the side. Each level is 0.7 high, offset 0.35, so
             // cubeCount 2 sits at y = 1.75.
-            selectGo.transform.localPosition = new Vector3(-6.0f, (float)(cubeCount * 0.7f + 0.35f), 0);
+            selectGo.transform.localPosition = new Vector3(-6.0f, cubeCount * 0.7f + 0.35f, 0);
         }else              //右进
         {
-            selectGo.transform.localPosition = new Vector3(6.0f, (float)(cubeCount * 0.7f + 0.35f), 0);
+            selectGo.transform.localPosition = new Vector3(6.0f, cubeCount * 0.7f + 0.35f, 0);
         }
         
 

@@ -23,7 +23,7 @@ public class DiamondCtrl : MonoBehaviour
             GameObject obj = GameObject.Instantiate<GameObject>(prefab);
             // The step index is picked from the range and multiplied by the theme's height factor,
             // e.g. theme 0 with step 40 gives 0.75 * 40 + 0.5 = 30.5.
-            obj.transform.transform.position = new Vector3(0, height[FileData.GetSelectTheme()] * UnityEngine.Random.Range(listRange[i].min, listRange[i].max), 0) + Vector3.up * 0.5f;
+            obj.transform.position = new Vector3(0, height[FileData.GetSelectTheme()] * UnityEngine.Random.Range(listRange[i].min, listRange[i].max), 0) + Vector3.up * 0.5f;
         }
     }
 

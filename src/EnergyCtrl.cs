@@ -181,8 +181,8 @@ public class EnergyCtrl : MonoBehaviour
 	}
 	public void AddEnergyFull()
 	{
-		// Tops up to 10 but never lowers energy that is already above 10.
-		myEnergy = myEnergy < 10 ? 10:myEnergy;
+		// Tops up to maxEnergy but never lowers energy that is already above it.
+		myEnergy = myEnergy < maxEnergy ? maxEnergy:myEnergy;
 		showTime = string.Empty;
 		refreshTimeUI ();
 		saveEnergyData ();

@@ -239,11 +239,7 @@ public class Game : MonoBehaviour
                 {
                     // Pauses spawning while the round is stopped, for example during a revive
                     // prompt.
-                    yield return new WaitWhile(() =>
-                    {
-                        bool cubeWait = true;
-                        return this.cubeWait == cubeWait;
-                    });
+                    yield return new WaitWhile(() => cubeWait);
                     if (lessTime != 0)
                     {
                         ManagerDebug.Log("lessTime : " + lessTime);
@@ -297,11 +293,7 @@ public class Game : MonoBehaviour
                 int selectModel = UnityEngine.Random.Range(0, ConfigData.normalMode.models.Length-1);    
                 for (int i = 0; i < ConfigData.normalMode.models[selectModel].cubes.Length; i++)
                 {
-                    yield return new WaitWhile(() =>
-                    {
-                        bool cubeWait = true;
-                        return this.cubeWait == cubeWait;
-                    });
+                    yield return new WaitWhile(() => cubeWait);
                     if (lessTime != 0)
                     {
                         ManagerDebug.Log("lessTime : " + lessTime);
@@ -375,11 +367,7 @@ public class Game : MonoBehaviour
                 hitTime = 0;
             }
 
-            yield return new WaitWhile(() =>
-            {
-                bool cubeWait = true;
-                return this.cubeWait == cubeWait;
-            });
+            yield return new WaitWhile(() => cubeWait);
             if (lessTime != 0)
             {
                 ManagerDebug.Log("lessTime : " + lessTime);

@@ -135,7 +135,7 @@ public class GameManager : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.Space))
             {
-                GameObject.FindObjectOfType<SDKCallback>().SDKCallbackReward(22 + "");
+                GameObject.FindObjectOfType<SDKCallback>().SDKCallbackReward("22");
                 FileData.SaveGameData();
             }
             if (Input.GetKeyDown(KeyCode.K))
@@ -146,7 +146,7 @@ public class GameManager : MonoBehaviour
             {
                 GameObject.FindObjectOfType<SDKCallback>().SDKCallbackRefreshEnergy();
             }
-            if (Input.GetKeyDown((KeyCode.I)))
+            if (Input.GetKeyDown(KeyCode.I))
             {
                 GameManager.GetSingleton().lineCtrl.TestSetLine();
             }

@@ -52,6 +52,5 @@ public class ItemCastleMode : MonoBehaviour
             }
         }
         labelUnlockCount.text = count + "/" + config.castles.Length;
-        obj = null;
     }
 }

@@ -140,7 +140,7 @@ public class ItemRank : MonoBehaviour
         // send.
         if (uid != Global.uid)
         {
-            btnReceive.gameObject.SetActive(Global.listReceiveEnergy.IndexOf(gameObject.name) == -1 ? false : true);
+            btnReceive.gameObject.SetActive(Global.listReceiveEnergy.IndexOf(gameObject.name) != -1);
             btnSend.gameObject.SetActive(!btnReceive.gameObject.activeSelf);
             if (btnSend.gameObject.activeSelf)
             {

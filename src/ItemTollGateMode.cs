@@ -60,6 +60,5 @@ public class ItemTollGateMode : MonoBehaviour
         }
         // Only a state of exactly 1 counts as completed; e.g. "3/4".
         labelUnlockCount.text = count + "/" + config.tollGates.Length;
-        resItem = null;
     }
 }

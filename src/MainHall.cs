@@ -386,7 +386,6 @@ public class MainHall : MonoBehaviour
         btnShop.interactable = true;
         btnMail.interactable = true;
         btnMenu.interactable = true;
-        listT = null;
     }
     /// <summary>
     /// Buttons are disabled before the 0.15s shrink starts, so nothing can be clicked while the
@@ -534,12 +533,12 @@ public class MainHall : MonoBehaviour
     /// </summary>
     public void CheckRolePoint()
     {
-        // The skin dot shows if any character with unlockType "0" has no PlayerPrefs key under its
+        // The skin dot shows if any character with unlockType 0 has no PlayerPrefs key under its
         // clientId. With an empty character list, the dot stays hidden.
         bool hasNewRole = false;
         for (int i = 0; i < ConfigData.characters.Length; i++)
         {
-            if (ConfigData.characters[i].unlockType.ToString() == "0")
+            if (ConfigData.characters[i].unlockType == 0)
             {
                 if (!PlayerPrefs.HasKey(ConfigData.characters[i].clientId.ToString()))
                 {

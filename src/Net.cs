@@ -718,7 +718,7 @@ public class Net : MonoBehaviour {
                     Texture2D texture = new Texture2D(8, 8);
                     texture.LoadImage(result);
 
-                    Sprite sprite = new Sprite();
+                    Sprite sprite;
                     if (texture.width == 8 && texture.height == 8)
                     {
                         sprite = null;

@@ -9,7 +9,7 @@ public class RankFit : MonoBehaviour
     public Text textDesc;
     private void Awake()
     {
-        if ((float)Screen.width/(float)Screen.height >0.7f)
+        if ((float)Screen.width / Screen.height >0.7f)
         {
             isPad = true;
         }

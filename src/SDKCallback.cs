@@ -91,8 +91,7 @@ public class SDKCallback : MonoBehaviour
     public void SDKCallbackReward(string diamond)
     {
         ManagerDebug.Log("奖励事件STR : "+diamond);
-        int temp = int.Parse(diamond);
-        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(temp, 2);
+        UIManagerMain.GetSingleton().mainHall.OnDiamondChangeEvent(int.Parse(diamond), 2);
     }
 
     //弹框关闭时回调（视频/中插）

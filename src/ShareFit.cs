@@ -6,8 +6,8 @@ public class ShareFit : MonoBehaviour
     private bool isPad = false;
     private void Awake()
     {
-        ManagerDebug.Log("SHARE : "+(float)Screen.width/(float)Screen.height);
-        if ((float)Screen.width / (float)Screen.height > 0.7f)
+        ManagerDebug.Log("SHARE : "+(float)Screen.width / Screen.height);
+        if ((float)Screen.width / Screen.height > 0.7f)
         {
             isPad = true;
         }

@@ -43,7 +43,7 @@ public class SkyCtrl : MonoBehaviour
         {
             sky = Camera.main.transform.GetChild(0).gameObject;
         }
-        float step = (Vector3.up * totalHeight * 0.02f).y;        
+        float step = totalHeight * 0.02f;        
         sky.transform.position -= new Vector3(0, step, 0);
         totalHeight -= step;
         currentIndex++;
