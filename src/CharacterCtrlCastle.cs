@@ -311,7 +311,7 @@ public class CharacterCtrlCastle : MonoBehaviour,ICharacterCtrl
         GameManager.GetSingleton().game.CreateCastleFloor();
     }
 
-    public Transform ifHitCube()
+    public Transform GetHitCube()
     {
         return hitCube;
     }

@@ -367,7 +367,7 @@ public class CharacterCtrlCube : MonoBehaviour,ICharacterCtrl
         characterRigidbody.useGravity = false;
     }
 
-    public Transform ifHitCube()
+    public Transform GetHitCube()
     {
         return hitCube;
     }

@@ -214,12 +214,10 @@ public class PopupMail : PopupEvent
         }
 
         GameObject mailItem = Resources.Load<GameObject>("Component/ItemMail");
-        int mailNum = 0;
         // Every uid gets a row, but rows whose uid has no rank info keep the prefab's defaults and
         // no receive handler.
         for (int i = 0; i < lstReceiveEnergy.Count; i++)
         {
-            mailNum++;
             GameObject go = Instantiate(mailItem);
             go.name = lstReceiveEnergy[i].ToString();
             go.transform.SetParent(content);

@@ -99,7 +99,7 @@ public class PopupMenu : PopupEvent
 
         btnVoiceOn.onClick.AddListener(() =>
         {
-            onVoiceClick();
+            OnVoiceClick();
         });
 
         btnAboutUs.onClick.AddListener(() =>
@@ -213,7 +213,7 @@ public class PopupMenu : PopupEvent
         }
 
         // Binding is offered only when Global.platform is "0".
-        btnBind.gameObject.SetActive(Global.platform == "0" ? true : false);
+        btnBind.gameObject.SetActive(Global.platform == "0");
         btnLogout.gameObject.SetActive(true);
     }
 
@@ -250,7 +250,7 @@ public class PopupMenu : PopupEvent
         SDK.CallBind();
     }
 
-    private void onVoiceClick()
+    private void OnVoiceClick()
     {
         int voice = 0;
         if (PlayerPrefs.HasKey("voiceOn"))
@@ -320,21 +320,20 @@ public class PopupMenu : PopupEvent
 
     private void SetContentHeight()
     {
-        int num = 0;
+        int shownRows = 0;
         foreach (Transform child in content)
         {
             if (child.gameObject.activeSelf)
-                num++;
+                shownRows++;
         }
         // Width 0 in sizeDelta keeps the anchored width; only height grows. Six children give 960.
-        content.GetComponent<RectTransform>().sizeDelta = new Vector2(0, num * 160);
+        content.GetComponent<RectTransform>().sizeDelta = new Vector2(0, shownRows * 160);
     }
 
     private void SetVersion()
     {
         textVersion = transform.Find("version").GetComponent<Text>();
-        string version = SDK.GetVersion();
-        textVersion.text = version;
+        textVersion.text = SDK.GetVersion();
     }
 
     private void InitLanguage()

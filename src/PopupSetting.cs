@@ -14,7 +14,7 @@ public class PopupSetting : PopupEvent
     /// <summary>
     /// 画质设置
     /// </summary>
-    private ToggleGroup tg;
+    private ToggleGroup toggleGroup;
 
     private Toggle toggleHighQuality;
     private Toggle toggleNormalQuality;
@@ -30,7 +30,7 @@ public class PopupSetting : PopupEvent
     {
         btnOK = transform.Find("Box/Button").GetComponent<Button>();
 
-        tg = transform.Find("Box/ToggleGroup").GetComponent<ToggleGroup>();
+        toggleGroup = transform.Find("Box/ToggleGroup").GetComponent<ToggleGroup>();
         toggleHighQuality = transform.Find("Box/ToggleGroup/ToggleHigh").GetComponent<Toggle>();
         toggleNormalQuality = transform.Find("Box/ToggleGroup/ToggleNormal").GetComponent<Toggle>();
         toggleLowQuality = transform.Find("Box/ToggleGroup/ToggleLow").GetComponent<Toggle>();
@@ -54,9 +54,9 @@ public class PopupSetting : PopupEvent
         int state = 0;
         // The state is the toggle's index among the ToggleGroup's children, so the child order
         // must stay High, Normal, Low to match SetQualityByState.
-        for (int i = 0; i < tg.transform.childCount; i++)
+        for (int i = 0; i < toggleGroup.transform.childCount; i++)
         {
-            if (tg.transform.GetChild(i).GetComponent<Toggle>().isOn)
+            if (toggleGroup.transform.GetChild(i).GetComponent<Toggle>().isOn)
             {
                 state = i;
                 break;
@@ -94,11 +94,11 @@ public class PopupSetting : PopupEvent
         // them in.
         if (PlayerPrefs.HasKey("QUALITY"))
         {
-            int tState = PlayerPrefs.GetInt("QUALITY");
+            int savedState = PlayerPrefs.GetInt("QUALITY");
 
-            for (int i = 0; i < tg.transform.childCount; i++)
+            for (int i = 0; i < toggleGroup.transform.childCount; i++)
             {
-                tg.transform.GetChild(i).GetComponent<Toggle>().isOn = (i == tState);
+                toggleGroup.transform.GetChild(i).GetComponent<Toggle>().isOn = (i == savedState);
             }
         }
     }

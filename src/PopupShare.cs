@@ -73,7 +73,7 @@ public class PopupShare : MonoBehaviour
         // Ad revive is offered only while the stored count is below the limit; with the default
         // 15, a count of 15 hides the button.
         canAdsRevive = (adsCount < MAX_ADS_REVIVE);
-        btnReviveAds.gameObject.SetActive((GameManager.GetSingleton().game.CanAdsRevive() && canAdsRevive));
+        btnReviveAds.gameObject.SetActive(GameManager.GetSingleton().game.CanAdsRevive() && canAdsRevive);
         // Only when the score has reached 5 or more is the SDK dialog opened.
         if (GameManager.GetSingleton().game.GetScore() >= 5)
         {

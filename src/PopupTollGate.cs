@@ -31,7 +31,7 @@ public class PopupTollGate : PopupEvent
     {
         // Screen height over the height a 9:16 screen of the same width would have; 1080x1920
         // gives 1.0 and 1125x2436 gives 2436/2000 = 1.218.
-        this.screenHeightScale = (float) Screen.height / (16f * ((float) Screen.width / 9f));
+        this.screenHeightScale = Screen.height / (16f * (Screen.width / 9f));
         this.title = base.transform.Find("Title");
         this.labelTitle = base.transform.Find("Title/Text").GetComponent<Text>();
         this.scrollView = base.transform.Find("ScrollView").GetComponent<ScrollRect>();
@@ -40,8 +40,8 @@ public class PopupTollGate : PopupEvent
         this.btnRight = base.transform.Find("BtnRight").GetComponent<Button>();
         this.selectGroup = base.transform.Find("SelectGroup");
         this.labelTitle.text = ConfigData.language.tollGateTitle;
-        Button component = base.transform.Find("Title/BtnBack").GetComponent<Button>();
-        component.onClick.AddListener(delegate
+        Button btnBack = base.transform.Find("Title/BtnBack").GetComponent<Button>();
+        btnBack.onClick.AddListener(delegate
         {
             SoundController.GetSingleton().StartPlay("Sound/btnclick",false);
             this.HideView();
@@ -55,11 +55,11 @@ public class PopupTollGate : PopupEvent
         this.title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 60f);
         // The target is half the 1334-unit reference height, stretched by the screen ratio, less
         // 60; at ratio 1.0 that is 607.
-        ShortcutExtensions.DOLocalMoveY(this.title, 1334f * this.screenHeightScale / 2f - 60f, 0.2f, false);
+        this.title.DOLocalMoveY(1334f * this.screenHeightScale / 2f - 60f, 0.2f);
         this.scrollView.transform.localScale = Vector3.zero;
         // Scrolling is switched on only once the scale-in ends, so the list takes no drag while it
         // grows.
-        ShortcutExtensions.DOScale(this.scrollView.transform, Vector3.one, 0.4f).SetEase(Ease.OutBack).OnComplete(delegate
+        this.scrollView.transform.DOScale(Vector3.one, 0.4f).SetEase(Ease.OutBack).OnComplete(delegate
         {
             this.scrollView.enabled = true;
         });
@@ -71,8 +71,8 @@ public class PopupTollGate : PopupEvent
         this.scrollView.enabled = false;
         this.title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -60f);
         // Same top edge plus 60; at ratio 1.0 the title slides to 727.
-        ShortcutExtensions.DOLocalMoveY(this.title, 1334f * this.screenHeightScale / 2f + 60f, 0.15f, false);
-        ShortcutExtensions.DOScale(this.scrollView.transform, Vector3.zero, 0.15f).OnComplete(delegate
+        this.title.DOLocalMoveY(1334f * this.screenHeightScale / 2f + 60f, 0.15f);
+        this.scrollView.transform.DOScale(Vector3.zero, 0.15f).OnComplete(delegate
         {
             // The main hall animation is reset before this panel deactivates, so the hall is ready
             // once the popup is gone.
@@ -85,9 +85,7 @@ public class PopupTollGate : PopupEvent
     {
         this.ClearContent();
         this.ClearToggle();
-        GameObject obj = null;
-
-        obj = (Resources.Load("Component/ItemTollGate") as GameObject);
+        GameObject obj = Resources.Load("Component/ItemTollGate") as GameObject;
 
         // Creation order is display order: mountain (type 2), island (1), castle (0). This reads
         // the first entry of tollGateModes and castleModes, so neither may be empty.
@@ -102,12 +100,12 @@ public class PopupTollGate : PopupEvent
 
     private void CreateItemTollGate(GameObject obj, int type, string name, string picName, string checkPointName)
     {
-        ItemTollGate component = UnityEngine.Object.Instantiate<GameObject>(obj).GetComponent<ItemTollGate>();
+        ItemTollGate item = UnityEngine.Object.Instantiate<GameObject>(obj).GetComponent<ItemTollGate>();
         // SetParent keeps world scale by default, so local scale is reset to one after
         // reparenting.
-        component.transform.SetParent(this.content);
-        component.transform.localScale = Vector3.one;
-        component.SetConfig(type, name, picName, checkPointName);
+        item.transform.SetParent(this.content);
+        item.transform.localScale = Vector3.one;
+        item.SetConfig(type, name, picName, checkPointName);
     }
 
     private void ClearContent()

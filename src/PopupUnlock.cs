@@ -189,13 +189,13 @@ public class PopupUnlock : MonoBehaviour
         this.view.localScale = Vector3.zero;
         this.bg.color = new Color(0f, 0f, 0f, 0f);
         this.bg.DOFade(0.3f, 0.3f);
-        ShortcutExtensions.DOScale(this.view, Vector3.one, 0.2f);
+        this.view.DOScale(Vector3.one, 0.2f);
     }
 
     public void HideView()
     {
         this.bg.DOFade(0f, 0.3f);
-        ShortcutExtensions.DOScale(this.view, Vector3.zero, 0.15f).OnComplete(delegate
+        this.view.DOScale(Vector3.zero, 0.15f).OnComplete(delegate
         {
             // The object is deactivated only after the shrink finishes; deactivating earlier would
             // cut the animation off.

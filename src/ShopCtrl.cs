@@ -13,42 +13,42 @@ public class ShopCtrl : MonoBehaviour
     {
         if (listDiamond != null) return;
         listDiamond = new List<ShopDiamond>();
-        string temp = SDK.GetDiamondPrice();
-        List<object> tempList = new List<object>();
+        string priceJson = SDK.GetDiamondPrice();
+        List<object> priceList = new List<object>();
         try
         {
-            tempList = Json.Deserialize(temp) as List<object>;
-            for (int i = 0; i < tempList.Count; i++)
+            priceList = Json.Deserialize(priceJson) as List<object>;
+            for (int i = 0; i < priceList.Count; i++)
             {
-                Dictionary<string, object> tempDic = tempList[i] as Dictionary<string, object>;
+                Dictionary<string, object> diamondArgs = priceList[i] as Dictionary<string, object>;
                 listDiamond.Add(new ShopDiamond(
-                   tempDic["id"].ToString()
-                                                    , tempDic["iconName"].ToString()
-                                                    , tempDic["name"].ToString()
-                                                    , int.Parse(tempDic["count"].ToString())
-                                                    , tempDic["price"].ToString()
-                                                    , tempDic["desc"].ToString()
+                   diamondArgs["id"].ToString()
+                                                    , diamondArgs["iconName"].ToString()
+                                                    , diamondArgs["name"].ToString()
+                                                    , int.Parse(diamondArgs["count"].ToString())
+                                                    , diamondArgs["price"].ToString()
+                                                    , diamondArgs["desc"].ToString()
                        ));
             }          
-            PlayerPrefs.SetString(DIAMOND_PRICE, temp);
+            PlayerPrefs.SetString(DIAMOND_PRICE, priceJson);
         }
         catch
         {            
             ManagerDebug.Log("无效的JSON ");
             if (PlayerPrefs.HasKey(DIAMOND_PRICE))
             {
-                temp = PlayerPrefs.GetString(DIAMOND_PRICE);
-                tempList = Json.Deserialize(temp) as List<object>;
-                for (int i = 0; i < tempList.Count; i++)
+                priceJson = PlayerPrefs.GetString(DIAMOND_PRICE);
+                priceList = Json.Deserialize(priceJson) as List<object>;
+                for (int i = 0; i < priceList.Count; i++)
                 {
-                    Dictionary<string, object> tempDic = tempList[i] as Dictionary<string, object>;
+                    Dictionary<string, object> diamondArgs = priceList[i] as Dictionary<string, object>;
                     listDiamond.Add(new ShopDiamond(
-                        tempDic["id"].ToString()
-                                                         , tempDic["iconName"].ToString()
-                                                         , tempDic["name"].ToString()
-                                                         , int.Parse(tempDic["count"].ToString())
-                                                         , tempDic["price"].ToString()
-                                                         , tempDic["desc"].ToString()
+                        diamondArgs["id"].ToString()
+                                                         , diamondArgs["iconName"].ToString()
+                                                         , diamondArgs["name"].ToString()
+                                                         , int.Parse(diamondArgs["count"].ToString())
+                                                         , diamondArgs["price"].ToString()
+                                                         , diamondArgs["desc"].ToString()
                             ));
                 }
             }

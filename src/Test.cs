@@ -8,13 +8,13 @@ public class Test : MonoBehaviour {
         StartCoroutine(moveCamera());
 	}
 
-    int num = 0;
+    int score = 0;
     private IEnumerator moveCamera()
     {
         while (true)
         {
-            GameManager.GetSingleton().cameraCtrl.MoveToNewPos(num, 0.1f);
-            num++;
+            GameManager.GetSingleton().cameraCtrl.MoveToNewPos(score, 0.1f);
+            score++;
             yield return new WaitForSeconds(0.2f);
         }
     }

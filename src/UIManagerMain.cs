@@ -48,7 +48,7 @@ public class UIManagerMain : MonoBehaviour
 
     public PopupBuyEnergy popupBuyEnergy;
 
-    private List<PopupEvent> ListPopup = new List<PopupEvent>();
+    private List<PopupEvent> listPopup = new List<PopupEvent>();
 
     private GameObject mask1;
 
@@ -169,11 +169,11 @@ public class UIManagerMain : MonoBehaviour
         }
         // Closes only the most recent popup per call: HideView first, then it is removed from the
         // list.
-        if (ListPopup.Count > 0)
+        if (listPopup.Count > 0)
         {
-            PopupEvent lastPop = ListPopup[ListPopup.Count - 1];
+            PopupEvent lastPop = listPopup[listPopup.Count - 1];
             lastPop.HideView();
-            ListPopup.RemoveAt(ListPopup.Count - 1);
+            listPopup.RemoveAt(listPopup.Count - 1);
         }
         else
         {
@@ -190,9 +190,9 @@ public class UIManagerMain : MonoBehaviour
     {
         // Removing then re-adding moves an already-open popup to the top, so the list never holds
         // duplicates.
-        if (ListPopup.Contains(popup))
-            ListPopup.Remove(popup);
-        ListPopup.Add(popup);
+        if (listPopup.Contains(popup))
+            listPopup.Remove(popup);
+        listPopup.Add(popup);
     }
 
     /// <summary>
@@ -201,7 +201,7 @@ public class UIManagerMain : MonoBehaviour
     /// <param name="popup"></param>
     public void RemoveOpenPopup(PopupEvent popup)
     {
-        if (ListPopup.Contains(popup))
-            ListPopup.Remove(popup);
+        if (listPopup.Contains(popup))
+            listPopup.Remove(popup);
     }
 }
